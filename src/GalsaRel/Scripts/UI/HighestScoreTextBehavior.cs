@@ -1,0 +1,15 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class HighestScoreTextBehavior : MonoBehaviour {
+
+	//对显示最长旅行文字的Image组建进行控制
+	private Text HighestScore;
+
+	void Start () {
+		//获取当前文字的Test组建
+		HighestScore = GetComponent<Text>();
+		//修改文字
+		HighestScore.text = "最长的旅程 : " + PlayerPrefs.GetFloat("highscore").ToString("F0") + " 天";
+	}
+}

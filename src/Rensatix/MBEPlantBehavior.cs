@@ -1,0 +1,30 @@
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+
+public class MBEPlantBehavior : PlantBehavior
+{
+    private int followBandIndex;
+    private float baseSize;
+    private Vector3 tempSize = Vector3.zero;
+
+    protected override void Start()
+    {
+        base.Start();
+        AssignBandIndex();
+        baseSize = transform.localScale.x;
+    }
+
+    private void AssignBandIndex() {
+        followBandIndex = UnityEngine.Random.Range(0, MusicManager.access.EightBandsNormalized.Length);
+    }
+
+    protected override void Update()
+    {
+        base.Update();
+        SizeChangeWithMusicBands();
+    }
+
+    private void SizeChangeWithMusicBands() {
+        transform.localScale = Vector3.one * (baseSize + MusicManager.access.EightBandsNormalized[followBandIndex] * 0.07f);
+    }
+}
