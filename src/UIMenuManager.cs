@@ -249,7 +249,7 @@ public class UIMenuManager : MonoBehaviour
         MusicManager.access.PlaySoundEffect("button3", Vector3.zero, 0.6f, 1.0f, 0.0f);
 
         AAUserType aa_type = AAManager.access.GetAAUserType();
-        if (aa_type == AAUserType.Visitor)
+        if (aa_type == AAUserType.VISITOR)
         {
             string text = "您是否要进行实名认证以获得完整游戏体验？";
             aa_panel_manager.ShowVistorNotice(text, "Vistor");

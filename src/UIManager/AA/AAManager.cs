@@ -1,3 +1,5 @@
+using System;
+using System.Globalization;
 using UnityEngine;
 
 public enum AAState
@@ -45,4 +47,85 @@ public enum IDVerificationCallback{
     INVALID_ID_BIRTHDAY=103,        //身份号码中包含非法的日期（年月日）
     INVALID_ID_VERIFICATION=104,    //出生年月日验证错误
     INVALID_ID_FORMAT=105           //身份证格式错误，必需为17位数字加 X 或一位数字
+}
+
+public class AAManager : MonoBehaviour
+{
+    public static AAManager access;
+
+    // 省级行政区代码（身份号码前两位）
+    private static readonly string[] regionCodes =
+    {
+        "11", "12", "13", "14", "15", "21", "22", "23", "31", "32", "33", "34", "35", "36", "37",
+        "41", "42", "43", "44", "45", "46", "50", "51", "52", "53", "54", "61", "62", "63", "64", "65",
+        "71", "81", "82"
+    };
+
+    // 校验位加权因子（ISO 7064 MOD 11-2）
+    private static readonly int[] weights = { 7, 9, 10, 5, 8, 4, 2, 1, 6, 3, 7, 9, 10, 5, 8, 4, 2 };
+
+    private void Awake()
+    {
+        access = this;
+    }
+
+    // 根据已登记的身份号码获取用户类型
+    public AAUserType GetAAUserType()
+    {
+        if (!PlayerPrefs.HasKey("id"))
+            return AAUserType.VISITOR;
+
+        DateTime birthday = DateTime.ParseExact(PlayerPrefs.GetString("id").Substring(6, 8), "yyyyMMdd", CultureInfo.InvariantCulture);
+        DateTime today = DateTime.Now.Date;
+        int age = today.Year - birthday.Year;
+        // 今年生日未到，减一岁
+        if (birthday > today.AddYears(-age))
+            age--;
+
+        if (age <= 8)
+            return AAUserType.YOUNG_U8;
+        if (age < 16)
+            return AAUserType.YOUNG_U16;
+        if (age < 18)
+            return AAUserType.YOUNG_U18;
+        return AAUserType.ADULT;
+    }
+
+    // 验证身份号码，合法则保存
+    public IDVerificationCallback VerifyID(string id)
+    {
+        if (string.IsNullOrEmpty(id))
+            return IDVerificationCallback.VISITOR;
+
+        if (id.Length != 18)
+            return IDVerificationCallback.INVALID_ID_LENGTH;
+
+        // 前17位为数字，最后一位为数字或X
+        for (int i = 0; i < 17; i++)
+        {
+            if (id[i] < '0' || id[i] > '9')
+                return IDVerificationCallback.INVALID_ID_FORMAT;
+        }
+        char last = char.ToUpperInvariant(id[17]);
+        if ((last < '0' || last > '9') && last != 'X')
+            return IDVerificationCallback.INVALID_ID_FORMAT;
+
+        if (Array.IndexOf(regionCodes, id.Substring(0, 2)) < 0)
+            return IDVerificationCallback.INVALID_ID_REGION;
+
+        // 出生日期必须真实存在且不晚于今天
+        DateTime birthday;
+        if (!DateTime.TryParseExact(id.Substring(6, 8), "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out birthday)
+            || birthday > DateTime.Now.Date)
+            return IDVerificationCallback.INVALID_ID_BIRTHDAY;
+
+        int sum = 0;
+        for (int i = 0; i < 17; i++)
+            sum += (id[i] - '0') * weights[i];
+        if ("10X98765432"[sum % 11] != last)
+            return IDVerificationCallback.INVALID_ID_VERIFICATION;
+
+        PlayerPrefs.SetString("id", id);
+        return IDVerificationCallback.VALID_ID;
+    }
 }

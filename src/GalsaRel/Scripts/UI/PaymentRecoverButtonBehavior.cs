@@ -7,6 +7,8 @@ using System.Collections;
 
 
 public class PaymentRecoverButtonBehavior : MonoBehaviour {
+	// 支付服务器地址
+	public string ServerAddress = "http://203.0.113.10:8001";
 
     private Button RecoveryButton;
 	private Text RecoverText;
@@ -21,7 +23,7 @@ public class PaymentRecoverButtonBehavior : MonoBehaviour {
 		RecoveryButton.interactable = false;
 		RecoverText.DOFade(0.3f, 0f);
 		// 向服务端发送设备信息，获取支付记录
-		StartCoroutine(GetWithForm("http://203.0.113.10:8001/pay/get_mac_info/" + SystemInfo.deviceUniqueIdentifier,null,OnGetRecoverData)); // 状态获取
+		StartCoroutine(GetWithForm(ServerAddress + "/pay/get_mac_info/" + SystemInfo.deviceUniqueIdentifier,null,OnGetRecoverData)); // 状态获取
 	}
 	IEnumerator GetWithForm(string path = "", WWWForm form = null, System.Action<string> OnComplete = null, System.Action OnFail = null)
     {

@@ -51,5 +51,9 @@ public class TutorialTextBehavior : MonoBehaviour {
             //播放指定indet的文字
             PlayTutorialLine(tutorialTextList[lineIndex]);
         }
+        else {
+            //教程播放完毕
+            PlayerPrefs.SetInt("PassedTutorial", 1);
+        }
     }
 }
