@@ -90,7 +90,7 @@ public static class Host
     public static string Show(string prefix = "")
     {
         var screen = new StringBuilder();
-        screen.AppendLine($"== {SceneManager.GetActiveScene().name}  t={Time.time:F2}s  {Screen.width}x{Screen.height} ==");
+        screen.AppendLine($"== {SceneManager.GetActiveScene().name}  t={Time.time:F2}s  {Screen.width}x{Screen.height}  volume {AudioListener.volume} ==");
         foreach (GameObject go in Engine.objects.Where(go => go.live && go.activeInHierarchy))
         {
             Transform t = go.transform;
@@ -112,6 +112,8 @@ public static class Host
                     shown.Add($"sprite {sprite.color}{(sprite.sprite != null ? " frame " + sprite.sprite.name : "")}{(sprite.enabled ? "" : " off")}");
                 else if (c is TrailRenderer trail)
                     shown.Add($"trail width {trail.widthMultiplier:F2} time {trail.time:F2}{(trail.enabled ? "" : " off")}");
+                else if (c is AudioSource audio && audio.clip != null)
+                    shown.Add($"audio {audio.clip.name} {(audio.isPlaying ? "playing" : "silent")} volume {audio.volume:F2} pitch {audio.pitch:F1}");
                 else if (c is Button button && !button.interactable)
                     shown.Add("(not interactable)");
             }
@@ -119,7 +121,7 @@ public static class Host
                 continue;
             Vector2 position = t is RectTransform rect ? rect.anchoredPosition : (Vector2)t.position;
             float angle = (t.eulerAngles.z + 180) % 360 - 180;
-            screen.AppendLine($"{path}  {position}" + (Mathf.Abs(t.localScale.x - 1) > 0.005f ? $"  scale {t.localScale.x:F2}" : "")
+            screen.AppendLine($"{path}  {position}" + (Mathf.Abs(t.lossyScale.x - 1) > 0.005f ? $"  scale {t.lossyScale.x:F2}" : "")
                               + (Mathf.Abs(angle) > 0.05f ? $"  rot {angle:F1}" : "") + "  " + string.Join("  ", shown));
         }
         return screen.ToString();

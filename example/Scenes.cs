@@ -166,7 +166,7 @@ public static class Scenes
         for (int i = 0; i < 4; i++)
         {
             GameObject whity = Obj("Whity", null, typeof(SpriteRenderer), mbe ? typeof(PlaneWhityBehavior) : typeof(WhityBehavior));
-            whity.transform.position = At(60 + 3 * i, 51);
+            whity.transform.position = At(60 + 3 * i, i < 3 ? 51 : 56);
             whity.transform.localScale = Vector3.one * 0.5f;
             whity.GetComponent<WhityBehavior>().spawnW = (60 + 3 * i) * Mathf.Deg2Rad;
         }

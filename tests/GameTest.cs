@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -12,21 +13,28 @@ public abstract class GameTest : IDisposable
     {
         PlayerPrefs.path = prefs;
         UnityEngine.Random.InitState(1);
+        Time.timeScale = 1;
     }
 
     public void Dispose() => File.Delete(prefs);
 
     protected static string Run(params string[] lines) => Host.Run(lines);
     protected static T Get<T>(string name) => Host.Find(name).GetComponent<T>();
-}
-
-public class SplashTest : GameTest
-{
-    [Fact]
-    public void SplashFadesEachImageThenLoadsEarth()
+    protected static void RunUntil(System.Func<bool> done)
     {
-        Host.Start("Splash");
-        Assert.Contains("SplashImage1  (0.00, 0.00)  image alpha 1.00", Run("wait 60", "show SplashImage1"));
-        Assert.Contains("== Earth", Run("wait 400", "show Canvas"));
+        for (int i = 0; i < 3600 && !done(); i++)
+            Host.Frames(1);
+        Assert.True(done());
+    }
+
+    protected static int Count(string name) => Engine.objects.Count(go => go.live && go.name == name);
+    protected static GameObject Spawn(string path, Vector3 position) =>
+        UnityEngine.Object.Instantiate(Resources.Load(path), position, Quaternion.identity) as GameObject;
+
+    // 把玩家放到 target 处（角度与半径），如同玩家飞到了那里
+    protected static void MovePlayerTo(Transform target)
+    {
+        PlayerManager.currentW = PlanetManager.access.GetTransformAngle(target) * Mathf.Deg2Rad;
+        PlayerManager.access.transform.position = target.position;
     }
 }

@@ -1,0 +1,161 @@
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+public class WorldTest : GameTest
+{
+    static Vector3 At(float angle, float r) => PlanetManager.access.GetTransformPosition(r, angle * Mathf.Deg2Rad);
+
+    [Fact]
+    public void PlantsAreSownOutsideWaterAndSproutAndTintWhenThePlayerPasses()
+    {
+        Host.Start("Earth");
+        Run("click StartButton", "wait 180");
+        var plants = Engine.objects.Where(go => go.live && go.name == "Plant").Select(go => go.GetComponent<PlantBehavior>()).ToList();
+        Assert.Equal(20, plants.Count);
+        Assert.DoesNotContain(plants, p => p.PlantAngle > 100 && p.PlantAngle < 130);
+
+        PlantBehavior passed = plants.Single(p => p.PlantAngle == 15);
+        Assert.Equal(PlantStage.Sapling, passed.currentStage);
+        Assert.Equal("10", passed.GetComponent<SpriteRenderer>().sprite.name);
+        float hue = JObject.Parse(Resources.Load<TextAsset>("Json/EarthHSVPlant").text)[passed.PlantName]["Spring"]["H"].ToObject<float>();
+        Assert.Equal(hue, passed.GetComponent<SpriteRenderer>().material.GetVector("_HSVAAdjust").x, 1);
+        Assert.Equal(PlantStage.NotTriggered, plants.Single(p => p.PlantAngle == 30).currentStage);
+
+        // 季节的第一个月里地表植物不生长
+        Assert.Equal(PlantStage.NotTriggered, Get<SurfacePlantBehavior>("SurfacePlant").currentStage);
+    }
+
+    [Fact]
+    public void BeansMoveAndAreEatenOrTurnIntoBlackiesWhenPassed()
+    {
+        Host.Start("Earth");
+        string[] moving = { "OrbitBean", "SinBean", "SpinBean", "JumpingBean" };
+        var before = moving.Select(name => Host.Find(name).transform.position).ToList();
+        Vector3 still = Host.Find("StaticBean").transform.position;
+        Run("click StartButton", "wait 30");
+        Assert.All(moving.Zip(before, (name, p) => Vector3.Distance(Host.Find(name).transform.position, p)), d => Assert.True(d > 0.01f));
+        Assert.Equal(still, Host.Find("StaticBean").transform.position);
+
+        int blackies = Count("WanderBlacky") + Count("ChaseBlacky");
+        Run("wait 110");
+        Assert.Equal(0, Count("StaticBean"));
+        Assert.NotNull(Host.Find("BeanBurst"));
+        Assert.Equal("sfx-bean4", Get<AudioSource>("BeanAudio").clip.name);
+
+        Run("wait 360");
+        var bean = Host.Find("RandomMoveBean").GetComponent<BeanBehavior>();
+        Assert.False(bean.halo.enabled);
+        Assert.NotEqual(Color.white, bean.sprite.color);
+        Run("wait 60");
+        Assert.Equal(0, Count("RandomMoveBean"));
+        Assert.True(Count("WanderBlacky") + Count("ChaseBlacky") > blackies);
+    }
+
+    [Fact]
+    public void ChaseBlackiesMergeIntoTheLowerIdAndDamageDestroysThem()
+    {
+        Host.Start("Earth");
+        Run("click StartButton", "wait 2");
+        var master = Spawn("Object/Blacky/Earth/ChaseBlacky", At(200, 56)).GetComponent<ChaseBlackyBehavior>();
+        var follower = Spawn("Object/Blacky/Earth/ChaseBlacky", At(202, 56)).GetComponent<ChaseBlackyBehavior>();
+        Assert.True(master.id < follower.id);
+        Run("wait 180");
+        Assert.True(follower == null);
+        Assert.Equal(2, master.level);
+        Run("wait 60");
+        Assert.Equal(1.5f, master.transform.localScale.x, 2);
+
+        master.Damage(1);
+        Assert.Equal(1, master.level);
+        master.Damage(1);
+        Run("wait 2");
+        Assert.True(master == null);
+        Assert.NotNull(Host.Find("BlackyExplode"));
+    }
+
+    [Fact]
+    public void OnMbeTheShotMakesSmokeOnTheGroundAndEndsTheGameOnThePlayer()
+    {
+        Host.Start("MBE");
+        Assert.Contains("ChaseBlacky/TailShadow", Run("wait 1", "show ChaseBlacky/TailShadow"));
+        RunUntil(() => Host.Find("BlackyShot") == null);
+        Run("wait 2");
+        Assert.NotNull(Host.Find("SmokeSpawn1").GetComponent<SpriteRenderer>().sprite);
+
+        var shot = new GameObject("Shot").AddComponent<MBEBlackyShootingBehavior>();
+        shot.transform.position = PlayerManager.access.transform.position + new Vector3(0, 3);
+        shot.targetPos = PlayerManager.access.transform.position;
+        shot.targetTime = 1;
+        Run("wait 60");
+        Assert.True(LevelManager.access.hasGameOver);
+    }
+
+    [Fact]
+    public void WhitiesJoinTheRingOfThreeAndStrikeABlacky()
+    {
+        Host.Start("Earth");
+        Run("click StartButton");
+        RunUntil(() => PlayerManager.access.GetCurrentWhityCount() == 1);
+        Assert.Equal(ColorManager.access.WhityColor, Get<RingExpandEffect>("RingExpand").ringColor);
+        Assert.Contains("audio sfx-litup2C6 playing", Run("show LevelManagers/AudioSource"));
+        Run("wait 60");
+        Assert.Equal(3, PlayerManager.access.GetCurrentWhityCount());
+        GameObject left = Engine.objects.Single(go => go.live && go.name == "Whity" && !PlayerManager.access.Whities.Contains(go.transform));
+
+        // 白豆撞向附近的黑豆，黑豆掉一级，白豆随之爆开
+        RunUntil(() => Host.Find("WhityExplode") != null);
+        Assert.NotNull(Host.Find("BlackyExplode"));
+        Assert.True(PlayerManager.access.GetCurrentWhityCount() < 3);
+
+        // 没收集到的白豆在玩家经过它 30 度后消失
+        RunUntil(() => PlayerManager.currentW > 98 * Mathf.Deg2Rad);
+        Assert.True(left != null);
+        Run("wait 60");
+        Assert.True(left == null);
+    }
+
+    [Fact]
+    public void PinkyLightsUpAfterThreeTouchesThenWavesAndExplodesIntoANewPinky()
+    {
+        Host.Start("Earth");
+        UnityEngine.Object.Destroy(Host.Find("WanderBlacky"));
+        UnityEngine.Object.Destroy(Host.Find("ChaseBlacky"));
+        Run("click StartButton", "wait 2");
+        var pinky = Get<PinkyManager>("Pinky");
+        SpriteRenderer[] halos = { pinky.halo1, pinky.halo2, pinky.halo3 };
+
+        // 玩家飞到面豆身边，每次间隔 5 秒
+        for (int touch = 1; touch <= 3; touch++)
+        {
+            Run("wait 305", "hold Space 1");
+            MovePlayerTo(pinky.transform);
+            Run("hold Space 1");
+            Assert.Equal(touch, halos.Count(h => h.enabled));
+        }
+        Assert.True(pinky.isFollowing);
+
+        // 每个靠近玩家的黑豆引来一波，伤害 1，光环减一
+        for (int wave = 1; wave <= 3; wave++)
+        {
+            Run("wait 120");
+            GameObject blacky = Spawn("Object/Blacky/Earth/WanderBlacky", Above(PlayerManager.currentR + 4));
+            RunUntil(() => blacky == null);
+            Assert.Equal(3 - wave, halos.Count(h => h.enabled));
+        }
+
+        // 追逐黑豆靠近：面豆冲向玩家，终极一波伤害 2，爆开，新的面豆出现
+        Run("wait 120");
+        var chase = Spawn("Object/Blacky/Earth/ChaseBlacky", Above(PlayerManager.currentR + 3)).GetComponent<ChaseBlackyBehavior>();
+        Run("wait 1");
+        chase.AddLevel(2);
+        RunUntil(() => Host.Find("EarthPinkyExplode") != null);
+        Assert.Equal(1, chase.level);
+        Assert.True(pinky == null);
+        Assert.False(PlayerManager.access.hasPinky);
+        Assert.NotNull(Host.Find("Pinky"));
+    }
+
+    static Vector3 Above(float r) => PlanetManager.access.GetTransformPosition(r, PlayerManager.currentW);
+}
