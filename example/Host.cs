@@ -16,6 +16,7 @@ public static class Host
     public static void Start(string scene)
     {
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+        Application.quitRequested = Engine.quit = false;
         Scenes.Register();
         SceneManager.LoadScene(scene);
     }

@@ -172,10 +172,10 @@ public static class Scenes
         }
         UnityEngine.Object.Instantiate(Resources.Load("Object/Pinky/" + map + "Pinky"), At(90, 53), Quaternion.identity);
         UnityEngine.Object.Instantiate(Resources.Load("Object/Blacky/" + map + "/WanderBlacky"), At(120, 54), Quaternion.identity);
-        UnityEngine.Object.Instantiate(Resources.Load("Object/Blacky/" + map + "/ChaseBlacky"), At(150, 56), Quaternion.identity);
         if (mbe)
         {
             var shot = Obj("BlackyShot", null, typeof(SpriteRenderer), typeof(MBEBlackyShootingBehavior)).GetComponent<MBEBlackyShootingBehavior>();
+            shot.GetComponent<SpriteRenderer>().color = colors.BlackyColor;
             shot.transform.position = At(200, 58);
             shot.targetPos = At(205, PlanetR - 1);
             shot.targetTime = 2;

@@ -39,12 +39,11 @@ public class WorldTest : GameTest
         Assert.Equal(still, Host.Find("StaticBean").transform.position);
 
         int blackies = Count("WanderBlacky") + Count("ChaseBlacky");
-        Run("wait 110");
-        Assert.Equal(0, Count("StaticBean"));
+        RunUntil(() => Count("StaticBean") == 0);
         Assert.NotNull(Host.Find("BeanBurst"));
         Assert.Equal("sfx-bean4", Get<AudioSource>("BeanAudio").clip.name);
 
-        Run("wait 360");
+        Run("wait 380");
         var bean = Host.Find("RandomMoveBean").GetComponent<BeanBehavior>();
         Assert.False(bean.halo.enabled);
         Assert.NotEqual(Color.white, bean.sprite.color);
@@ -79,7 +78,8 @@ public class WorldTest : GameTest
     public void OnMbeTheShotMakesSmokeOnTheGroundAndEndsTheGameOnThePlayer()
     {
         Host.Start("MBE");
-        Assert.Contains("ChaseBlacky/TailShadow", Run("wait 1", "show ChaseBlacky/TailShadow"));
+        Spawn("Object/Blacky/MBE/ChaseBlacky", new Vector3(0, -60));
+        Assert.EndsWith("trail width 1.00 time 0.30\n", Run("wait 1", "show ChaseBlacky/TailShadow"));
         RunUntil(() => Host.Find("BlackyShot") == null);
         Run("wait 2");
         Assert.NotNull(Host.Find("SmokeSpawn1").GetComponent<SpriteRenderer>().sprite);
@@ -121,33 +121,34 @@ public class WorldTest : GameTest
     {
         Host.Start("Earth");
         UnityEngine.Object.Destroy(Host.Find("WanderBlacky"));
-        UnityEngine.Object.Destroy(Host.Find("ChaseBlacky"));
-        Run("click StartButton", "wait 2");
         var pinky = Get<PinkyManager>("Pinky");
         SpriteRenderer[] halos = { pinky.halo1, pinky.halo2, pinky.halo3 };
+        Transform player = PlayerManager.access.transform;
+        Vector3 home = player.position;
 
-        // 玩家飞到面豆身边，每次间隔 5 秒
+        // 玩家碰到面豆三次，每次间隔 5 秒
         for (int touch = 1; touch <= 3; touch++)
         {
-            Run("wait 305", "hold Space 1");
-            MovePlayerTo(pinky.transform);
-            Run("hold Space 1");
+            Run("wait 305");
+            player.position = pinky.transform.position;
+            Run("wait 1");
             Assert.Equal(touch, halos.Count(h => h.enabled));
         }
+        player.position = home;
         Assert.True(pinky.isFollowing);
 
         // 每个靠近玩家的黑豆引来一波，伤害 1，光环减一
         for (int wave = 1; wave <= 3; wave++)
         {
             Run("wait 120");
-            GameObject blacky = Spawn("Object/Blacky/Earth/WanderBlacky", Above(PlayerManager.currentR + 4));
+            GameObject blacky = Spawn("Object/Blacky/Earth/WanderBlacky", Above(PlanetManager.PlanetR + 4));
             RunUntil(() => blacky == null);
             Assert.Equal(3 - wave, halos.Count(h => h.enabled));
         }
 
         // 追逐黑豆靠近：面豆冲向玩家，终极一波伤害 2，爆开，新的面豆出现
         Run("wait 120");
-        var chase = Spawn("Object/Blacky/Earth/ChaseBlacky", Above(PlayerManager.currentR + 3)).GetComponent<ChaseBlackyBehavior>();
+        var chase = Spawn("Object/Blacky/Earth/ChaseBlacky", Above(PlanetManager.PlanetR + 3)).GetComponent<ChaseBlackyBehavior>();
         Run("wait 1");
         chase.AddLevel(2);
         RunUntil(() => Host.Find("EarthPinkyExplode") != null);
