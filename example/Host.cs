@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -60,8 +61,13 @@ public static class Host
         {
             // 设备替身：正在播放的背景音乐的频谱
             if (Scenes.BGM != null)
-                Scenes.BGM.spectrum = Enumerable.Range(0, 256).Select(k => 0.02f / (1 + k) * (1 + 0.5f * Mathf.Sin(3 * Time.unscaledTime + k))).ToArray();
+                Scenes.BGM.spectrum = Enumerable.Range(0, 256).Select(k => 0.02f / (1 + k) * (1.5f + Mathf.Sin(3 * Time.unscaledTime + k / 64f))).ToArray();
+            var start = DateTime.Now;
             Engine.Frame(input);
+            // 等网络时每帧按真实的 1/60 秒走
+            bool network = SceneManager.GetActiveScene().name == "WeChatPay" || Engine.coroutines.Any(c => c.operation != null && !c.operation.isDone);
+            if (network && DateTime.Now - start < TimeSpan.FromSeconds(Time.frameLength))
+                Thread.Sleep(TimeSpan.FromSeconds(Time.frameLength) - (DateTime.Now - start));
         }
     }
 

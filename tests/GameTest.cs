@@ -27,6 +27,23 @@ public abstract class GameTest : IDisposable
         Assert.True(done());
     }
 
+    // 测试自己的调用：服务器替身记下本设备已付款，然后在菜单里恢复购买
+    protected static void Buy()
+    {
+        PayServer.Start();
+        try
+        {
+            PayServer.MarkDevicePaid(SystemInfo.deviceUniqueIdentifier);
+            Run("click MenuButton", "wait 60", "click PaymentRecoveryButton");
+            RunUntil(() => EncryptionManager.access.GetPInfo("p1"));
+            Run("click MenuButton", "wait 100");
+        }
+        finally
+        {
+            PayServer.Stop();
+        }
+    }
+
     protected static int Count(string name) => Engine.objects.Count(go => go.live && go.name == name);
     protected static GameObject Spawn(string path, Vector3 position) =>
         UnityEngine.Object.Instantiate(Resources.Load(path), position, Quaternion.identity) as GameObject;

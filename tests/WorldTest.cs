@@ -28,6 +28,18 @@ public class WorldTest : GameTest
     }
 
     [Fact]
+    public void MbePlantsAndSurfacePlantsScaleWithTheMusic()
+    {
+        Host.Start("MBE");
+        Buy();
+        Run("click StartButton", "wait 30");
+        Transform plant = Host.Find("Plant").transform, surface = Host.Find("SurfacePlant").transform;
+        var sizes = Enumerable.Range(0, 180).Select(i => Run("wait 1") + plant.localScale.x + " " + surface.localScale.x).ToList();
+        Assert.True(sizes.Select(s => s.Split(' ')[0]).Distinct().Count() > 10);
+        Assert.True(sizes.Select(s => s.Split(' ')[1]).Distinct().Count() > 10);
+    }
+
+    [Fact]
     public void BeansMoveAndAreEatenOrTurnIntoBlackiesWhenPassed()
     {
         Host.Start("Earth");
