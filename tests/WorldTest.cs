@@ -23,6 +23,12 @@ public class WorldTest : GameTest
         Assert.Equal(hue, passed.GetComponent<SpriteRenderer>().material.GetVector("_HSVAAdjust").x, 1);
         Assert.Equal(PlantStage.NotTriggered, plants.Single(p => p.PlantAngle == 30).currentStage);
 
+        // 再次经过：长成
+        Run("wait 240");
+        PlayerManager.currentW = 5 * Mathf.Deg2Rad;
+        Run("wait 120");
+        Assert.Equal(PlantStage.Grown, passed.currentStage);
+
         // 季节的第一个月里地表植物不生长
         Assert.Equal(PlantStage.NotTriggered, Get<SurfacePlantBehavior>("SurfacePlant").currentStage);
     }
