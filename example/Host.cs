@@ -94,7 +94,7 @@ public static class Host
                 handler.OnPointerClick(new PointerEventData());
     }
 
-    public static string Show(string prefix = "")
+    static string Show(string prefix)
     {
         var screen = new StringBuilder();
         screen.AppendLine($"== {SceneManager.GetActiveScene().name}  t={Time.time:F2}s  {Screen.width}x{Screen.height}  volume {AudioListener.volume} ==");

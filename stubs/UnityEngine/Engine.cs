@@ -171,14 +171,6 @@ namespace UnityEngine
         {
             if (obj == null)
                 return;
-            if (obj is Component component && !(obj is Transform))
-            {
-                if (component is MonoBehaviour mb && mb.onEnabled)
-                    Call(mb, "OnDisable");
-                component.destroyed = true;
-                component.gameObject.components.Remove(component);
-                return;
-            }
             GameObject root = obj as GameObject ?? ((Component)obj).gameObject;
             if (root.live && root.activeInHierarchy)
                 Deactivate(root);
