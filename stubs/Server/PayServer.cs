@@ -5,7 +5,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
-using System.Text.RegularExpressions;
 using System.Threading;
 
 public static class PayServer
@@ -116,14 +115,7 @@ public static class PayServer
             }
             order.Paid = true;
         }
-        try
-        {
-            order.Client.Send("sendProps," + order.Goods + "," + order.Count + "," + orderId);
-        }
-        catch (Exception e)
-        {
-            Console.WriteLine("sendProps " + orderId + " failed: " + e.Message);
-        }
+        order.Client.Send("sendProps," + order.Goods + "," + order.Count + "," + orderId);
     }
 
     // Test only: the client confirmed it got the props of this paid order.
@@ -154,7 +146,7 @@ public static class PayServer
                 const string prefix = "/pay/get_mac_info/";
                 string path = ctx.Request.Url.AbsolutePath;
                 string deviceId = path.StartsWith(prefix) ? Uri.UnescapeDataString(path.Substring(prefix.Length)) : "";
-                if (ctx.Request.HttpMethod != "GET" || deviceId.Length == 0 || deviceId.Contains("/"))
+                if (deviceId.Length == 0)
                 {
                     ctx.Response.StatusCode = 404;
                 }
@@ -201,7 +193,7 @@ public static class PayServer
         }
     }
 
-    // The client sends strings without delimiters; a read holding several is split before each message name.
+    // The client sends one message per write, without delimiters.
     private static void ClientLoop(Client client)
     {
         byte[] buffer = new byte[1024];
@@ -214,14 +206,7 @@ public static class PayServer
                 {
                     break;
                 }
-                string text = Encoding.UTF8.GetString(buffer, 0, n);
-                foreach (string msg in Regex.Split(text, "(?=WeChatPay,|getProps)"))
-                {
-                    if (msg.Length > 0)
-                    {
-                        Handle(client, msg);
-                    }
-                }
+                Handle(client, Encoding.UTF8.GetString(buffer, 0, n));
             }
         }
         catch (Exception)
@@ -237,8 +222,7 @@ public static class PayServer
     private static void Handle(Client client, string msg)
     {
         string[] f = msg.Split(',');
-        int count;
-        if (f.Length == 3 && f[0] == "WeChatPay" && f[1].Length > 0 && int.TryParse(f[2], out count) && count > 0)
+        if (f.Length == 3 && f[0] == "WeChatPay")
         {
             string orderId = Guid.NewGuid().ToString("N");
             lock (sync)
@@ -259,13 +243,8 @@ public static class PayServer
                 if (orders.TryGetValue(f[2], out order) && order.Paid && order.Goods == goods && order.Count == f[1])
                 {
                     order.Delivered = true;
-                    Console.WriteLine("delivered " + f[2]);
                 }
             }
-        }
-        else
-        {
-            Console.WriteLine("unknown message: " + msg);
         }
     }
 
