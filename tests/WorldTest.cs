@@ -49,7 +49,7 @@ public class WorldTest : GameTest
     public void BeansMoveAndAreEatenOrTurnIntoBlackiesWhenPassed()
     {
         Host.Start("Earth");
-        string[] moving = { "OrbitBean", "SinBean", "SpinBean", "JumpingBean" };
+        string[] moving = { "OrbitBean", "SinBean", "SpinBean", "JumpingBean", "RandomMoveBean" };
         var before = moving.Select(name => Host.Find(name).transform.position).ToList();
         Vector3 still = Host.Find("StaticBean").transform.position;
         Run("click StartButton", "wait 30");
@@ -61,7 +61,13 @@ public class WorldTest : GameTest
         Assert.NotNull(Host.Find("BeanBurst"));
         Assert.Equal("sfx-bean4", Get<AudioSource>("BeanAudio").clip.name);
 
-        Run("wait 380");
+        // 随机移动的豆子在出生点 moveRange 以内游走
+        var randomBean = Get<RandomMoveBeanBehavior>("RandomMoveBean");
+        for (int i = 0; i < 380; i++)
+        {
+            Run("wait 1");
+            Assert.True(Vector3.Distance(randomBean.transform.position, At(42, 56)) <= randomBean.moveRange);
+        }
         var bean = Host.Find("RandomMoveBean").GetComponent<BeanBehavior>();
         Assert.False(bean.halo.enabled);
         Assert.NotEqual(Color.white, bean.sprite.color);
@@ -121,13 +127,16 @@ public class WorldTest : GameTest
         Run("wait 60");
         Assert.Equal(3, PlayerManager.access.GetCurrentWhityCount());
         GameObject left = Engine.objects.Single(go => go.live && go.name == "Whity" && !PlayerManager.access.Whities.Contains(go.transform));
+        left.transform.position = PlayerManager.access.transform.position;
+        Run("wait 1");
+        Assert.DoesNotContain(left.transform, PlayerManager.access.Whities);
 
         // 白豆撞向附近的黑豆，黑豆掉一级，白豆随之爆开
         RunUntil(() => Host.Find("WhityExplode") != null);
         Assert.NotNull(Host.Find("BlackyExplode"));
         Assert.True(PlayerManager.access.GetCurrentWhityCount() < 3);
 
-        // 没收集到的白豆在玩家经过它 30 度后消失
+        // 没收集到的白豆（包括圈满时被拒的）在玩家经过它 30 度后消失
         RunUntil(() => PlayerManager.currentW > 98 * Mathf.Deg2Rad);
         Assert.True(left != null);
         Run("wait 60");

@@ -152,5 +152,9 @@ namespace UnityEngine
         public static float value => (float)random.NextDouble();
         public static float Range(float min, float max) => min + (max - min) * value;
         public static int Range(int min, int max) => max <= min ? min : random.Next(min, max);
+        public static Vector2 insideUnitCircle
+        {
+            get { float angle = Range(0, 2 * Mathf.PI), r = Mathf.Sqrt(value); return new Vector2(Mathf.Cos(angle) * r, Mathf.Sin(angle) * r); }
+        }
     }
 }

@@ -73,8 +73,8 @@ public class WhityBehavior : MonoBehaviour
                     SpawnRingExpand(5, 0.05f, ColorManager.access.WhityColor);
                     StartChasePlayer();
                     StartCheckBlacky();
+                    yield break;
                 }
-                yield break;
             }
             if (PlayerManager.currentW > spawnW + 30 * Mathf.Deg2Rad)
             {

@@ -17,5 +17,10 @@ public class RandomMoveBeanBehavior : BeanBehavior
 
     protected override void Movement()
     {
+        transform.position = Vector3.SmoothDamp(transform.position, targetPos, ref velocity, smoothTime);
+        if (Vector3.Distance(transform.position, targetPos) < 0.01f)
+        {
+            targetPos = originPos + (Vector3)Random.insideUnitCircle * moveRange;
+        }
     }
 }
