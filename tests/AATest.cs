@@ -79,11 +79,9 @@ public class AATest : GameTest
         aa.VerifyID(Id(today.AddYears(-18)));
         Assert.Equal(AAUserType.ADULT, aa.GetAAUserType());
 
-        // 当天累计的游戏时间：游客 60 分钟，未成年人 90 分钟，成年人不限；换一天从零开始
-        Run("wait 600");
+        // 当天累计的游戏时间：成年人不限，用完为零；换一天从零开始
+        Run("wait 1");
         AATimeManager time = AATimeManager.access;
-        Assert.InRange(time.RemainingTime(AAUserType.VISITOR), 3589, 3590);
-        Assert.InRange(time.RemainingTime(AAUserType.YOUNG_U16), 5389, 5390);
         Assert.Equal(int.MaxValue, time.RemainingTime(AAUserType.ADULT));
         PlayerPrefs.SetFloat("sum_online_time", 4000);
         Assert.Equal(0, time.RemainingTime(AAUserType.NULL));

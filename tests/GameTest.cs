@@ -47,11 +47,4 @@ public abstract class GameTest : IDisposable
     protected static int Count(string name) => Engine.objects.Count(go => go.live && go.name == name);
     protected static GameObject Spawn(string path, Vector3 position) =>
         UnityEngine.Object.Instantiate(Resources.Load(path), position, Quaternion.identity) as GameObject;
-
-    // 把玩家放到 target 处（角度与半径），如同玩家飞到了那里
-    protected static void MovePlayerTo(Transform target)
-    {
-        PlayerManager.currentW = PlanetManager.access.GetTransformAngle(target) * Mathf.Deg2Rad;
-        PlayerManager.access.transform.position = target.position;
-    }
 }

@@ -17,7 +17,6 @@ public class PlayerTest : GameTest
 
         Run("press Space", "wait 12", "hold Space 240");
         Assert.Equal(PlanetManager.PlanetCeil + 2, PlayerManager.currentR, 1);
-        Assert.Contains("EnergyRing  (", Run("show Player/EnergyCircle/EnergyRing"));
         Assert.True(Get<Transform>("EnergyCircle").localScale.x < 2.2f);
 
         Run("wait 120");

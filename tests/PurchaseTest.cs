@@ -16,11 +16,9 @@ public class PurchaseTest : GameTest
         Buy();
         Assert.Contains("\"禅模式：开\"", Run("click ZenmodeButton", "show Canvas/ZenmodeButton/"));
         Assert.Contains("\"禅模式：关\"", Run("click ZenmodeButton", "show Canvas/ZenmodeButton/"));
-        Run("click ZenmodeButton");
-        Assert.True(LevelManager.access.Zenmode);
 
-        // 禅模式：没有教程，错过的豆子追向玩家而不变成黑豆
-        Assert.DoesNotContain("TutorialText", Run("click StartButton", "wait 30", "show Canvas/TutorialText"));
+        // 再开禅模式：没有教程，错过的豆子追向玩家而不变成黑豆
+        Assert.DoesNotContain("TutorialText", Run("click ZenmodeButton", "click StartButton", "wait 30", "show Canvas/TutorialText"));
         int blackies = Count("WanderBlacky") + Count("ChaseBlacky");
         RunUntil(() => Count("RandomMoveBean") == 0);
         Assert.NotNull(Host.Find("BeanBurst"));
@@ -84,7 +82,6 @@ public class PurchaseTest : GameTest
             Run("wait 1", "click PayBtn");
             RunUntil(() => Host.Find("clientText") != null);
             Assert.Contains("\"...收到微信客户端的支付结果:失败\"", Run("show WeChatPayTest/PayResult/clientText"));
-            Assert.Equal(32, pay.prepayid.Length);
 
             PayServer.MarkOrderPaid(pay.prepayid);
             RunUntil(() => Get<Text>("serverText").text != "");

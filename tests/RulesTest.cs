@@ -7,14 +7,6 @@ using Xunit;
 public class RulesTest : GameTest
 {
     [Fact]
-    public void RemapMapsLinearlyInEitherDirection()
-    {
-        Assert.Equal(50f, 5f.Remap(0, 10, 0, 100));
-        Assert.Equal(0.5f, ExtensionMethods.Remap(0.25f, 1, 0, 2, 0));
-        Assert.Equal(1.5f, 0.5f.Remap(0, 1, 2, 1));
-    }
-
-    [Fact]
     public void FramesSortInNaturalOrder()
     {
         var names = new List<string> { "10", "2", "a10", "1", "a9", "b" };

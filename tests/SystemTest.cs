@@ -46,6 +46,7 @@ public class SystemTest : GameTest
         Assert.False(source.isPlaying);
         Run("wait 15");
         Assert.True(source.isPlaying);
+        Assert.True(source.gameObject.activeSelf);
 
         Run("wait 30");
         Assert.False(source.gameObject.activeSelf);

@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 namespace DG.Tweening
 {
-    public enum Ease { Linear, OutQuad, InOutSine, OutCubic, InQuart, InExpo, OutBack, OutElastic }
+    public enum Ease { OutQuad, InOutSine, OutCubic, InQuart, InExpo, OutBack, OutElastic }
 
     public enum LoopType { Restart, Yoyo }
 
@@ -88,7 +88,6 @@ namespace DG.Tweening
             float u = t - 1, s = tween.overshoot;
             switch (tween.ease)
             {
-                case Ease.Linear: return t;
                 case Ease.InOutSine: return (1 - Mathf.Cos(Mathf.PI * t)) / 2;
                 case Ease.OutCubic: return 1 + u * u * u;
                 case Ease.InQuart: return t * t * t * t;
@@ -111,8 +110,6 @@ namespace DG.Tweening
         public static T SetEase<T>(this T t, Ease ease, float overshoot) where T : Tween
         {
             t.ease = ease;
-            if (ease == Ease.OutBack)
-                t.overshoot = overshoot;
             return t;
         }
 

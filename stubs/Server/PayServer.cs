@@ -146,27 +146,20 @@ public static class PayServer
                 const string prefix = "/pay/get_mac_info/";
                 string path = ctx.Request.Url.AbsolutePath;
                 string deviceId = path.StartsWith(prefix) ? Uri.UnescapeDataString(path.Substring(prefix.Length)) : "";
-                if (deviceId.Length == 0)
+                bool paid;
+                lock (sync)
                 {
-                    ctx.Response.StatusCode = 404;
+                    paid = paidDevices.Contains(deviceId);
                 }
-                else
-                {
-                    bool paid;
-                    lock (sync)
-                    {
-                        paid = paidDevices.Contains(deviceId);
-                    }
-                    byte[] body = Encoding.UTF8.GetBytes("{\"p1\": \"" + (paid ? "True" : "False") + "\"}");
-                    ctx.Response.ContentType = "application/json";
-                    ctx.Response.ContentLength64 = body.Length;
-                    ctx.Response.OutputStream.Write(body, 0, body.Length);
-                }
+                byte[] body = Encoding.UTF8.GetBytes("{\"p1\": \"" + (paid ? "True" : "False") + "\"}");
+                ctx.Response.ContentType = "application/json";
+                ctx.Response.ContentLength64 = body.Length;
+                ctx.Response.OutputStream.Write(body, 0, body.Length);
                 ctx.Response.Close();
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                Console.WriteLine("http: " + e.Message);
+                ctx.Response.Abort();
             }
         }
     }

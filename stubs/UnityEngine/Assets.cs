@@ -91,7 +91,6 @@ namespace UnityEngine
         public void SetVector(string name, Vector4 value) => properties[name] = value;
         public void SetFloat(string name, float value) => properties[name] = value;
         public Vector4 GetVector(string name) => properties.TryGetValue(name, out object v) ? (Vector4)v : default;
-        public float GetFloat(string name) => properties.TryGetValue(name, out object v) ? (float)v : 0;
 
         internal Material Copy()
         {
@@ -124,7 +123,7 @@ namespace UnityEngine
         public float alpha = 1;
     }
 
-    public enum FFTWindow { Rectangular, Triangle, Hamming, Hanning, Blackman, BlackmanHarris }
+    public enum FFTWindow { Blackman }
 
     public static class AudioListener
     {

@@ -152,7 +152,7 @@ namespace UnityEngine
 
     public class WWWForm { }
 
-    public enum RuntimePlatform { OSXEditor, WindowsEditor, IPhonePlayer, Android, LinuxPlayer }
+    public enum RuntimePlatform { }
 }
 
 namespace UnityEngine.SceneManagement
