@@ -20,7 +20,7 @@ namespace DG.Tweening
     {
         internal object target, id;
         internal Action<float> apply;
-        internal float duration, elapsed, overshoot = 1.70158f;
+        internal float duration, elapsed;
         internal int loops = 1;
         internal LoopType loopType;
         internal Ease ease = Ease.OutQuad;
@@ -85,7 +85,7 @@ namespace DG.Tweening
         {
             if (t <= 0 || t >= 1)
                 return t <= 0 ? 0 : 1;
-            float u = t - 1, s = tween.overshoot;
+            float u = t - 1, s = 1.70158f;
             switch (tween.ease)
             {
                 case Ease.InOutSine: return (1 - Mathf.Cos(Mathf.PI * t)) / 2;
@@ -109,8 +109,7 @@ namespace DG.Tweening
 
         public static T SetEase<T>(this T t, Ease ease, float overshoot) where T : Tween
         {
-            t.ease = ease;
-            return t;
+            return t.SetEase(ease);
         }
 
         public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween
