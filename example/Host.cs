@@ -35,14 +35,20 @@ public static class Host
             switch (words[0])
             {
                 case "wait": Frames(int.Parse(arg)); break;
-                case "hold": Hold(arg, int.Parse(words[2])); break;
-                case "press": Hold(arg, 1); break;
+                case "hold": screen.Append(Hold(arg, int.Parse(words[2]))); break;
+                case "press": screen.Append(Hold(arg, 1)); break;
                 case "click":
                     if (Find(arg) == null)
                         screen.AppendLine("nothing active named " + arg);
                     Frames(1, () => Click(arg));
                     break;
-                case "type": Find(arg).GetComponent<InputField>().text = words.Length > 2 ? words[2] : ""; break;
+                case "type":
+                    var field = Find(arg)?.GetComponent<InputField>();
+                    if (field == null)
+                        screen.AppendLine("no active input field named " + arg);
+                    else
+                        field.text = words.Length > 2 ? words[2] : "";
+                    break;
                 case "show": screen.Append(Show(arg)); break;
                 default: screen.AppendLine("unknown command: " + line); break;
             }
@@ -71,12 +77,14 @@ public static class Host
         }
     }
 
-    static void Hold(string key, int frames)
+    static string Hold(string key, int frames)
     {
-        var code = (KeyCode)Enum.Parse(typeof(KeyCode), key, true);
+        if (!Enum.TryParse(key, true, out KeyCode code))
+            return "no key named " + key + "\n";
         Input.held.Add(code);
         Frames(frames);
         Input.held.Remove(code);
+        return "";
     }
 
     // 按钮可交互时触发 onClick，否则交给物体上的 IPointerClickHandler

@@ -23,6 +23,7 @@ public class AATest : GameTest
         string screen = Run("click MenuButton", "wait 60", "click VerificationButton_1", "show " + Panel);
         Assert.Contains("\"您是否要进行实名认证以获得完整游戏体验？\"", screen);
         Assert.Contains("IDEntry/IDInputField", screen);
+        Assert.Contains("no active input field named IDInput", Run("type IDInput 110105"));
 
         Assert.Contains("\"身份号码长度非法\"", Run("type IDInputField 1101051949123100", "click ConfirmButton", "show " + Panel));
         Assert.False(PlayerPrefs.HasKey("id"));
@@ -49,6 +50,7 @@ public class AATest : GameTest
         Assert.Contains("\"您的游戏体验时长已达60分钟。登记实名信息后可深度体验。\"", Run("press F", "show " + Panel));
         Assert.Contains("\"根据国家相关规定，每日22:00至次日8:00未成年人不可登录游戏。\"", Run("press G", "show " + Panel));
         Assert.Contains("\"今日游戏时长已耗尽，明天将会恢复，请离开休息吧。\"", Run("press H", "show " + Panel));
+        Assert.Contains("no key named Esc", Run("press Esc"));
         Assert.True(PlayerPrefs.GetFloat("sum_online_time") >= 10);
         Run("press Q");
         Assert.False(PlayerPrefs.HasKey("id"));
