@@ -317,6 +317,11 @@ public class PlantBehavior : MonoBehaviour
         StartCoroutine(animationCoroutine);
     }
 
+    private void OnDestroy()
+    {
+        Destroy(HSVMat);
+    }
+
     private void OnReverseAnimationComplete()
     {
         sp.sprite = null;

@@ -169,6 +169,8 @@ namespace UnityEngine
 
         static void DestroyNow(Object obj)
         {
+            if (obj is Material)
+                obj.destroyed = true;
             if (obj == null)
                 return;
             GameObject root = obj as GameObject ?? ((Component)obj).gameObject;

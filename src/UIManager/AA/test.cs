@@ -4,6 +4,10 @@ public class TestCode : MonoBehaviour
 {
     private AAPanelManager aa_panel_manager;
     private string msg = string.Empty;
+    void Start()
+    {
+        aa_panel_manager = GameObject.Find("LevelManagers/AAPanelManager").GetComponent<AAPanelManager>();
+    }
     void Update()
     {
         if (Input.GetKeyDown(KeyCode.Q))

@@ -23,7 +23,7 @@ public class MusicManager : MonoBehaviour
     private float[] EightBands = new float[8];
     private float[] EightBandsBuffer = new float[8];
     private float[] EightBandsPeak = new float[8];
-    private float bufferVel;
+    private float[] bufferVel = new float[8];
     public float[] EightBandsNormalized = new float[8];
 
     private void Awake ()
@@ -215,7 +215,7 @@ public class MusicManager : MonoBehaviour
             }
             else if (EightBands[i] < EightBandsBuffer[i])
             {
-                EightBandsBuffer[i] = Mathf.SmoothDamp (EightBandsBuffer[i], EightBands[i], ref bufferVel, 0.35f);
+                EightBandsBuffer[i] = Mathf.SmoothDamp (EightBandsBuffer[i], EightBands[i], ref bufferVel[i], 0.35f);
             }
 
             if (EightBandsPeak[i] < EightBands[i])
@@ -223,7 +223,7 @@ public class MusicManager : MonoBehaviour
                 EightBandsPeak[i] = EightBands[i];
             }
 
-            EightBandsNormalized[i] = EightBandsBuffer[i] / EightBandsPeak[i];
+            EightBandsNormalized[i] = EightBandsPeak[i] > 0 ? EightBandsBuffer[i] / EightBandsPeak[i] : 0;
         }
     }
 

@@ -18,10 +18,10 @@ public class StartButtonBehavior : MonoBehaviour {
 		CheckLock();
 	}
 	void OnEnable () {
-        StartButtonImage.DOFade(1f, 2f).SetEase(Ease.InOutSine).SetLoops(-1, LoopType.Yoyo).SetId("fadeloop");
+        StartButtonImage.DOFade(1f, 2f).SetEase(Ease.InOutSine).SetLoops(-1, LoopType.Yoyo).SetId("startFadeloop");
 	}
 	void OnDisable () {
-		DOTween.Kill("fadeloop");
+		DOTween.Kill("startFadeloop");
 	}
     void CheckLock(params object[] arg)
     {
