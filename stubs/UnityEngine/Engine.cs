@@ -169,6 +169,7 @@ namespace UnityEngine
 
         static void DestroyNow(Object obj)
         {
+            // 材质不在物体树里，只记为已销毁
             if (obj is Material)
                 obj.destroyed = true;
             if (obj == null)
