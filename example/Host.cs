@@ -35,8 +35,13 @@ public static class Host
             switch (words[0])
             {
                 case "wait": Frames(int.Parse(arg)); break;
-                case "hold": screen.Append(Hold(arg, int.Parse(words[2]))); break;
-                case "press": screen.Append(Hold(arg, 1)); break;
+                case "hold":
+                case "press":
+                    if (!Enum.TryParse(arg, true, out KeyCode code))
+                        screen.AppendLine("no key named " + arg);
+                    else
+                        Hold(code, words[0] == "press" ? 1 : int.Parse(words[2]));
+                    break;
                 case "click":
                     if (Find(arg) == null)
                         screen.AppendLine("nothing active named " + arg);
@@ -77,14 +82,11 @@ public static class Host
         }
     }
 
-    static string Hold(string key, int frames)
+    static void Hold(KeyCode code, int frames)
     {
-        if (!Enum.TryParse(key, true, out KeyCode code))
-            return "no key named " + key + "\n";
         Input.held.Add(code);
         Frames(frames);
         Input.held.Remove(code);
-        return "";
     }
 
     // 按钮可交互时触发 onClick，否则交给物体上的 IPointerClickHandler

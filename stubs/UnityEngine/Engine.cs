@@ -169,11 +169,14 @@ namespace UnityEngine
 
         static void DestroyNow(Object obj)
         {
-            // 材质不在物体树里，只记为已销毁
-            if (obj is Material)
-                obj.destroyed = true;
             if (obj == null)
                 return;
+            // 材质不在物体树里，只记为已销毁
+            if (obj is Material)
+            {
+                obj.destroyed = true;
+                return;
+            }
             GameObject root = obj as GameObject ?? ((Component)obj).gameObject;
             if (root.live && root.activeInHierarchy)
                 Deactivate(root);
