@@ -284,8 +284,8 @@ public class PinkyManager : MonoBehaviour
             {
                 if (blackies[i].GetComponent<ChaseBlackyBehavior>() != null)
                 {
-                    ChaseBlackyBehavior whity = blackies[i].GetComponent<ChaseBlackyBehavior>();
-                    if (whity.aimedWhity == null &&
+                    ChaseBlackyBehavior chaseBlacky = blackies[i].GetComponent<ChaseBlackyBehavior>();
+                    if (chaseBlacky.aimedWhity == null &&
                         Vector3.Distance(blackies[i].transform.position, PlayerManager.access.transform.position) <= 5f)
                     {
                         chaseBlackyCount++;

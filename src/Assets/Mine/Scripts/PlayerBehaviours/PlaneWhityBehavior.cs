@@ -61,8 +61,8 @@ public class PlaneWhityBehavior : WhityBehavior
     private void AlignWithSpeedDirection(Vector3 targetPos)
     {
         Vector2 direction = (targetPos - transform.position).normalized;
-        float rad = Mathf.Atan2(direction.y, direction.x) * 180 / Mathf.PI;
-        Quaternion rotation = Quaternion.AngleAxis(rad, Vector3.forward);
+        float deg = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
+        Quaternion rotation = Quaternion.AngleAxis(deg, Vector3.forward);
         transform.rotation = rotation;
     }
 

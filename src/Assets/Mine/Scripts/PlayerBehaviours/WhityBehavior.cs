@@ -62,11 +62,11 @@ public class WhityBehavior : MonoBehaviour
         {
             if (Vector3.Distance(PlayerManager.access.transform.position, transform.position) <= PlayerManager.energyRadius)
             {
-                float angle = PlayerManager.access.AsignWhity(transform);
+                float ringIndex = PlayerManager.access.AsignWhity(transform);
 
-                if (angle != -1)
+                if (ringIndex != -1)
                 {
-                    baseR = angle;
+                    baseR = ringIndex;
                     baseRatio = Random.Range(1f, 2.5f);
                     Eaten = true;
                     MusicManager.access.PlaySoundEffect("litup2C6", Vector3.zero, 0.6f, 1);
