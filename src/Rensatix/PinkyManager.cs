@@ -153,14 +153,13 @@ public class PinkyManager : MonoBehaviour
         float speedAngle = (UnityEngine.Random.value > 0.5f ? 1 : -1) * UnityEngine.Random.Range(speedAngleMin, speedAngleMax);
 
         float currentR   = PlanetManager.access.GetTransformR(transform);
-        float currentW   = PlanetManager.access.GetTransformAngle(transform) * Mathf.Deg2Rad; ;
+        float currentW   = PlanetManager.access.GetTransformAngle(transform) * Mathf.Deg2Rad;
         float smoothVel  = 0f;
 
         Vector3 deltaPos = new();
         while (elapsed < duration)
         {
-            float newR = Mathf.SmoothDamp(currentR, targetR, ref smoothVel, minRandomSwitchTime);
-            currentR = newR;
+            currentR = Mathf.SmoothDamp(currentR, targetR, ref smoothVel, minRandomSwitchTime);
 
             currentW += speedAngle * Mathf.Deg2Rad * Time.deltaTime;
 

@@ -254,7 +254,6 @@ public class PlantBehavior : MonoBehaviour
             case PlantStage.Sapling:
                 {
                     animationPath = path + "Sprout";
-                    Sprite[] testSprites = Resources.LoadAll<Sprite>(animationPath);
                     // go back to untriggered
                     currentStage  = PlantStage.NotTriggered;
                     break;

@@ -21,7 +21,7 @@ public class MBEChaseBlackyBehavior : ChaseBlackyBehavior
 
     void AlignWithSpeedDirection(Vector3 targetPos)
     {
-        Vector2 dir = (Vector2)(targetPos - transform.position).normalized;
+        Vector2 dir = (targetPos - transform.position).normalized;
         float dirDeg = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
         Quaternion qua = Quaternion.AngleAxis(dirDeg, Vector3.forward);
         transform.rotation = qua;
