@@ -181,7 +181,7 @@ public class PinkyManager : MonoBehaviour
     //  update power -> halo Visual
     IEnumerator CheckPlayerDistance()
     {
-        while (memory < 3)
+        while (memory < maxWave)
         {
             float dist = Vector3.Distance(PlayerManager.access.transform.position, transform.position);
 
@@ -193,7 +193,7 @@ public class PinkyManager : MonoBehaviour
                 Transform ringTransform = SpawnRingExpand(6f, 0.6f, ColorManager.access.PinkyColor);
                 ringTransform.SetParent(transform);
 
-                if (memory >= 3)
+                if (memory >= maxWave)
                 {
                     PlayerManager.access.hasPinky = true;
                     StartSmoothChase(0f, 0f, minChaseAngleToPlayer * Mathf.Deg2Rad);
