@@ -77,8 +77,9 @@ public static class Host
             Engine.Frame(input);
             // 等网络时每帧按真实的 1/60 秒走
             bool network = SceneManager.GetActiveScene().name == "WeChatPay" || Engine.coroutines.Any(c => c.operation != null && !c.operation.isDone);
-            if (network && DateTime.Now - start < TimeSpan.FromSeconds(Time.frameLength))
-                Thread.Sleep(TimeSpan.FromSeconds(Time.frameLength) - (DateTime.Now - start));
+            TimeSpan left = TimeSpan.FromSeconds(Time.frameLength) - (DateTime.Now - start);
+            if (network && left > TimeSpan.Zero)
+                Thread.Sleep(left);
         }
     }
 

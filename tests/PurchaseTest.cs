@@ -87,6 +87,9 @@ public class PurchaseTest : GameTest
             RunUntil(() => Get<Text>("serverText").text != "");
             Assert.Equal("...现在收到服务器发放的道具", Get<Text>("serverText").text);
             RunUntil(() => PayServer.IsOrderDelivered(pay.prepayid));
+            // 先关掉支付界面再停服务器：对端关闭后接收线程空转，这时 Abort 会让 Mono 崩溃
+            Object.Destroy(pay.gameObject);
+            Run("wait 1");
         }
         finally
         {
