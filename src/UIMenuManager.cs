@@ -150,7 +150,7 @@ public class UIMenuManager : MonoBehaviour
             }
         }
 
-        EventDispatcher.access.sendMassage("LevelStart");
+        EventDispatcher.access.sendMessage("LevelStart");
         menuState = MenuState.Pause;
         LineTransitToPause();
 
@@ -252,7 +252,7 @@ public class UIMenuManager : MonoBehaviour
         if (aa_type == AAUserType.VISITOR)
         {
             string text = "您是否要进行实名认证以获得完整游戏体验？";
-            aa_panel_manager.ShowVistorNotice(text, "Vistor");
+            aa_panel_manager.ShowVisitorNotice(text, "Vistor");
         }
         else
         {

@@ -18,7 +18,7 @@ public class RulesTest : GameTest
     {
         var spring = new NumericSpring(1, 15, 0.01f, 0.001f);
         spring.SetTargetValue(1.5f);
-        float[] values = Enumerable.Range(0, 30).Select(i => spring.DumpingUpdate(1 / 60f)).ToArray();
+        float[] values = Enumerable.Range(0, 30).Select(i => spring.DampingUpdate(1 / 60f)).ToArray();
         Assert.True(values.Max() > 1.5f);
         Assert.Equal(1.5f, values.Last());
     }
@@ -30,8 +30,8 @@ public class RulesTest : GameTest
         var heard = new List<string>();
         EventDispatcher.access.getEventHandler("Test", arg => heard.Add("a" + arg[0]));
         EventDispatcher.access.getEventHandler("Test", arg => heard.Add("b" + arg[0]), -1);
-        EventDispatcher.access.sendMassage("Test", "x");
-        EventDispatcher.access.sendMassage("Nobody", "y");
+        EventDispatcher.access.sendMessage("Test", "x");
+        EventDispatcher.access.sendMessage("Nobody", "y");
         Assert.Equal(new[] { "ax", "bx" }, heard);
     }
 

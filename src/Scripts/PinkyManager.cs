@@ -51,7 +51,7 @@ public class PinkyManager : MonoBehaviour
 
     void Start()
     {
-        UpdatePwoerHalo(memory);
+        UpdatePowerHalo(memory);
         StartRandomMovement();
         StartCheckPlayerDist();
     }
@@ -75,7 +75,7 @@ public class PinkyManager : MonoBehaviour
         StartCoroutine(checkPlayerDistCoroutine);
     }
 
-    private void StartShifitToPlayerWR()
+    private void StartShiftToPlayerWR()
     {
         if (randomMovementCoroutine != null) StopCoroutine(randomMovementCoroutine);
         if (checkPlayerDistCoroutine != null) StopCoroutine(checkPlayerDistCoroutine);
@@ -109,7 +109,7 @@ public class PinkyManager : MonoBehaviour
 
         waveCount++;
         memory = maxWave - waveCount;
-        UpdatePwoerHalo(memory);
+        UpdatePowerHalo(memory);
 
         waveCD = 2f;
 
@@ -188,7 +188,7 @@ public class PinkyManager : MonoBehaviour
             if (dist <= PlayerManager.energyRadius)
             {
                 memory++;
-                UpdatePwoerHalo(memory);
+                UpdatePowerHalo(memory);
 
                 Transform ringTransform = SpawnRingExpand(6f, 0.6f, ColorManager.access.PinkyColor);
                 ringTransform.SetParent(transform);
@@ -385,11 +385,11 @@ public class PinkyManager : MonoBehaviour
 
         PlayerManager.access.hasPinky = false;
         ItemManager.access.CallSpawnPinky();
-        EffectManager.access.StartCoroutine(EffectSpawner.SpawnPrefebEffect(LevelManager.access.MapName + "PinkyExplode", 1f, transform.position));
+        EffectManager.access.StartCoroutine(EffectSpawner.SpawnPrefabEffect(LevelManager.access.MapName + "PinkyExplode", 1f, transform.position));
         Destroy(gameObject);
     }
 
-    private void UpdatePwoerHalo(int count)
+    private void UpdatePowerHalo(int count)
     {
         if (count == 0)
         {

@@ -10,7 +10,7 @@ public class PlantBehavior : MonoBehaviour
     
     private   string LastSeason = string.Empty;
     protected float  size;
-    private   float  backToUntriggeredAngleOffest = 30f; // require to compensate player passing a large amount of angle
+    private   float  backToUntriggeredAngleOffset = 30f; // require to compensate player passing a large amount of angle
 
     // state
     public PlantStage currentStage;
@@ -55,7 +55,7 @@ public class PlantBehavior : MonoBehaviour
 
     private void BackToUntriggeredRepeating()
     {
-        float firstDelay = (720f + PlantAngle + backToUntriggeredAngleOffest) / PlayerManager.access.speedAngle;
+        float firstDelay = (720f + PlantAngle + backToUntriggeredAngleOffset) / PlayerManager.access.speedAngle;
         float repeatRate = 1080f / PlayerManager.access.speedAngle;
         InvokeRepeating("BackToUntriggered", firstDelay, repeatRate);
     }
@@ -96,7 +96,7 @@ public class PlantBehavior : MonoBehaviour
             if ((playerLastAngle <= targetAngle && currentAngle >= targetAngle) ||
                 (playerLastAngle >= targetAngle && currentAngle >= targetAngle && Mathf.Abs(currentAngle - targetAngle) < 0.5f))
             {
-                // player start at the border between tow cycles
+                // player start at the border between two cycles
                 if (PlayerManager.access.Grounded == true) 
                 {
                     PlayerPass();

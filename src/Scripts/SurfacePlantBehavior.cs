@@ -35,7 +35,7 @@ public class SurfacePlantBehavior : PlantBehavior
             if ((playerLastAngle <= targetAngle && currentAngle >= targetAngle) ||
                 (playerLastAngle >= targetAngle && currentAngle >= targetAngle && Mathf.Abs(currentAngle - targetAngle) < 0.5f))
             {
-                // player start at the border between tow cycles
+                // player start at the border between two cycles
                 if (SeasonManager.access.Month % 3f >= 1f)
                 {
                     PlayerPass();

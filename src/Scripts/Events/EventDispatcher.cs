@@ -22,7 +22,7 @@ public class EventDispatcher : MonoBehaviour
     }
 
     // 按登记顺序调用该消息的所有处理函数
-    public void sendMassage(string name, params object[] arg)
+    public void sendMessage(string name, params object[] arg)
     {
         if (!eventDic.ContainsKey(name))
             return;

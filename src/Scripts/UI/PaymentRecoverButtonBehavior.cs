@@ -55,7 +55,7 @@ public class PaymentRecoverButtonBehavior : MonoBehaviour {
         {
 			EncryptionManager.access.SetPInfo("p1");
 			//解锁
-            EventDispatcher.access.sendMassage("UnlockContent");
+            EventDispatcher.access.sendMessage("UnlockContent");
         }
     }
 

@@ -6,6 +6,6 @@ public class PurchaseTouchPadBehavior : MonoBehaviour, IPointerClickHandler {
 	//当触控板被点击时
 	public void OnPointerClick (PointerEventData pointerEventData) {
 		//发送Purchase结束消息
-		EventDispatcher.access.sendMassage("PurchaseWindowClose");
+		EventDispatcher.access.sendMessage("PurchaseWindowClose");
 	}
 }

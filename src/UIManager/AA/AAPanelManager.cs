@@ -25,7 +25,7 @@ public class AAPanelManager : MonoBehaviour
     }
 
     // 显示提示及实名认证输入
-    public void ShowVistorNotice(string msg, string type = "")
+    public void ShowVisitorNotice(string msg, string type = "")
     {
         Panel.SetActive(true);
         NoticeText.text = msg;

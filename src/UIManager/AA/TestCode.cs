@@ -27,7 +27,7 @@ public class TestCode : MonoBehaviour
         {
             msg = "您当前为游客账号，根据国家相关规定，游客账号享有60分钟游戏体验时间。登记实名信息后可深度体验。"
                             + "剩余："+remaining_time(AAUserType.VISITOR);
-            aa_panel_manager.ShowVistorNotice(msg); 
+            aa_panel_manager.ShowVisitorNotice(msg); 
         }
 
         if(Input.GetKeyDown(KeyCode.S))
@@ -47,7 +47,7 @@ public class TestCode : MonoBehaviour
         if(Input.GetKeyDown(KeyCode.F))
         {
             msg = "您的游戏体验时长已达60分钟。登记实名信息后可深度体验。";
-            aa_panel_manager.ShowVistorNotice(msg); 
+            aa_panel_manager.ShowVisitorNotice(msg); 
         }
 
         if(Input.GetKeyDown(KeyCode.G))

@@ -17,9 +17,9 @@ public class BlackyBehavior : MonoBehaviour
     }
     protected virtual void Start()
     {
-        ChageSize();
+        ChangeSize();
     }
-    protected virtual void ChageSize()
+    protected virtual void ChangeSize()
     {
         if (lerpSizeCoroutine != null)
         {
@@ -47,7 +47,7 @@ public class BlackyBehavior : MonoBehaviour
 
         if (Vector3.Distance(PlayerManager.access.transform.position, transform.position) <= PlayerManager.radius)
         {
-            EffectManager.access.StartCoroutine(EffectSpawner.SpawnPrefebEffect("BlackyExplode", 1, transform.position));
+            EffectManager.access.StartCoroutine(EffectSpawner.SpawnPrefabEffect("BlackyExplode", 1, transform.position));
             LevelManager.access.GameOver();
             Destroy(gameObject);
         }
@@ -56,6 +56,6 @@ public class BlackyBehavior : MonoBehaviour
     public virtual void Damage(int decLevel)
     {
         level = Mathf.Max(0, level - decLevel);
-        EffectManager.access.StartCoroutine(EffectSpawner.SpawnPrefebEffect("BlackyExplode", 1, transform.position));
+        EffectManager.access.StartCoroutine(EffectSpawner.SpawnPrefabEffect("BlackyExplode", 1, transform.position));
     }
 }

@@ -14,7 +14,7 @@ public class GameobjectPooler : MonoBehaviour
     }
 
     // 取出一个未激活的音效对象，队列为空时新建一个
-    public GameObject GetQueueedAudioSource ()
+    public GameObject GetQueuedAudioSource ()
     {
         if (queueAudioSources.Count > 0)
             return queueAudioSources.Dequeue ();

@@ -38,20 +38,20 @@ public class LevelManager : MonoBehaviour
         if (hasGameOver)
             return;
         hasGameOver = true;
-        EventDispatcher.access.sendMassage ("GameOver");
+        EventDispatcher.access.sendMessage ("GameOver");
     }
 
     // 暂停：时间停止
     public void GamePause ()
     {
         Time.timeScale = 0;
-        EventDispatcher.access.sendMassage ("GamePause");
+        EventDispatcher.access.sendMessage ("GamePause");
     }
 
     // 恢复
     public void GameResume ()
     {
         Time.timeScale = 1;
-        EventDispatcher.access.sendMassage ("GameResume");
+        EventDispatcher.access.sendMessage ("GameResume");
     }
 }

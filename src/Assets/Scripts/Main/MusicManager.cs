@@ -13,7 +13,7 @@ public class MusicManager : MonoBehaviour
 
     public List<string> AlbumSelections = new List<string>();
 
-    private float BeanSoundContiniousTime;
+    private float BeanSoundContinuousTime;
     private float BeanPitch = 1.5f;
 
     private Dictionary<string, string> albumDic = new Dictionary<string, string>();
@@ -55,16 +55,16 @@ public class MusicManager : MonoBehaviour
     {
         if (!LevelManager.access.hasLevelStarted)
             return;
-        CalcBeanSoundContinuus ();
+        CalcBeanSoundContinuous ();
         GetBGMSpectrum ();
         GetBGMEightBands ();
     }
 
     // 连续吃音符音调提升
-    private void CalcBeanSoundContinuus ()
+    private void CalcBeanSoundContinuous ()
     {
-        BeanSoundContiniousTime = Mathf.Max (0, BeanSoundContiniousTime - Time.deltaTime);
-        if (BeanSoundContiniousTime <= 0)
+        BeanSoundContinuousTime = Mathf.Max (0, BeanSoundContinuousTime - Time.deltaTime);
+        if (BeanSoundContinuousTime <= 0)
             BeanPitch = 1.5f; // 音调重置为 1.5
     }
 
@@ -116,37 +116,37 @@ public class MusicManager : MonoBehaviour
         if (PlayerPrefs.GetInt ("SFXMuted") == 1)
             return;
 
-        AudioClip bgmClip = Resources.Load ("Sounds/Effects/sfx-" + soundName, typeof (AudioClip)) as AudioClip;
+        AudioClip sfxClip = Resources.Load ("Sounds/Effects/sfx-" + soundName, typeof (AudioClip)) as AudioClip;
         BeanAudioSource.ignoreListenerVolume = true;
-        BeanAudioSource.clip = bgmClip;
+        BeanAudioSource.clip = sfxClip;
         BeanAudioSource.volume = volume;
 
         // 连续吃音符音调提升
-        if (BeanSoundContiniousTime > 0)
+        if (BeanSoundContinuousTime > 0)
             BeanPitch = Mathf.Min (2.5f, BeanPitch + 0.1f);
         BeanAudioSource.pitch = BeanPitch;
-        BeanSoundContiniousTime = 1;
+        BeanSoundContinuousTime = 1;
 
         BeanAudioSource.Play ();
     }
 
     public void PlaySoundEffect (string soundName,
         Vector3 position = default (Vector3),
-        float volumn = 0.6f, float pitch = 1, float delay = 0)
+        float volume = 0.6f, float pitch = 1, float delay = 0)
     {
         if (PlayerPrefs.GetInt ("SFXMuted") == 1)
             return;
 
-        GameObject audioInstance = GameobjectPooler.current.GetQueueedAudioSource ();
+        GameObject audioInstance = GameobjectPooler.current.GetQueuedAudioSource ();
         audioInstance.transform.position = position;
 
-        AudioClip bgmClip = Resources.Load ("Sounds/Effects/sfx-" + soundName, typeof (AudioClip)) as AudioClip;
-        audioInstance.GetComponent<AudioSelfDestroy> ().time = bgmClip.length + delay;
+        AudioClip sfxClip = Resources.Load ("Sounds/Effects/sfx-" + soundName, typeof (AudioClip)) as AudioClip;
+        audioInstance.GetComponent<AudioSelfDestroy> ().time = sfxClip.length + delay;
         audioInstance.SetActive (true);
         AudioSource audioSource = audioInstance.GetComponent<AudioSource> ();
         audioSource.ignoreListenerVolume = true;
-        audioSource.clip = bgmClip;
-        audioSource.volume = volumn;
+        audioSource.clip = sfxClip;
+        audioSource.volume = volume;
         audioSource.pitch = pitch;
         audioSource.PlayDelayed (delay);
     }

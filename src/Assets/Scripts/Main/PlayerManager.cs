@@ -36,7 +36,7 @@ public class PlayerManager : MonoBehaviour
     /// 能量球大小控制
     /// </summary>
     ///
-    private float energyAmout = 1;
+    private float energyAmount = 1;
 
     private Transform EnergyRing;
     private SpriteRenderer EnergyHaloSp;
@@ -116,7 +116,7 @@ public class PlayerManager : MonoBehaviour
                 velocityR = flySpeed;
 
                 if (!hasBluey)
-                    energyAmout = Mathf.Max (0, energyAmout - Time.deltaTime / 5f);
+                    energyAmount = Mathf.Max (0, energyAmount - Time.deltaTime / 5f);
 
                 // 如果当前半径接近上限边界
                 if (PlanetManager.PlanetCeil + playerCeilDelta - currentR <= playerCeilDelta)
@@ -167,7 +167,7 @@ public class PlayerManager : MonoBehaviour
     {
         // 半径
         if (!hasBluey)
-            energyRadius = energyAmout.Remap (0, 1, 0.5f, 1.5f);
+            energyRadius = energyAmount.Remap (0, 1, 0.5f, 1.5f);
         float newSize = Mathf.SmoothDamp (EnergyRing.transform.localScale.x, energyRadius * 2, ref growVelocity, 0.25f);
         EnergyRing.transform.localScale = new Vector3 (newSize, newSize, newSize);
     }
@@ -177,7 +177,7 @@ public class PlayerManager : MonoBehaviour
     /// </summary>
     public void AddEnergy (float amount)
     {
-        energyAmout = Mathf.Min (1, energyAmout + amount);
+        energyAmount = Mathf.Min (1, energyAmount + amount);
     }
 
     private void SizeBounce ()
@@ -193,7 +193,7 @@ public class PlayerManager : MonoBehaviour
         if (WaterParticleCD <= 0)
         {
             Vector3 particlePos = PlanetManager.access.GetTransformPosition (currentR - 0.35f, currentW + Mathf.Deg2Rad);
-            StartCoroutine (EffectSpawner.SpawnPrefebEffect ("WaterParticle", 1f, particlePos));
+            StartCoroutine (EffectSpawner.SpawnPrefabEffect ("WaterParticle", 1f, particlePos));
             WaterParticleCD = 0.05f;
         }
     }
@@ -201,7 +201,7 @@ public class PlayerManager : MonoBehaviour
     /// <summary>
     /// 将传进来的白豆组装到当前玩家，并返回一次的 id
     /// </summary>
-    public float AsignWhity (Transform whity)
+    public float AssignWhity (Transform whity)
     {
         float ringIndex = -1;
         for (int i = 0; i < Whities.Count; i++)
@@ -240,7 +240,7 @@ public class PlayerManager : MonoBehaviour
 
     private IEnumerator BlueyTime ()
     {
-        energyAmout = 1;
+        energyAmount = 1;
         energyRadius = 2.5f;
 
         Color temp = ColorManager.access.BlueyColor;
@@ -253,7 +253,7 @@ public class PlayerManager : MonoBehaviour
         EnergyHaloSp.color = originalHaloColor;
         EnergyRingSp.color = originalRingColor;
         hasBluey = false;
-        energyAmout = 1;
+        energyAmount = 1;
         energyRadius = 1.5f;
     }
 
@@ -264,7 +264,7 @@ public class PlayerManager : MonoBehaviour
         EnergyRing.gameObject.SetActive (false);
 
         SpawnRingExpand (10, 0.1f, EnergyHaloSp.color);
-        EffectManager.access.StartCoroutine (EffectSpawner.SpawnPrefebEffect (LevelManager.access.MapName + "PlayerExplode", 1f, transform.position));
+        EffectManager.access.StartCoroutine (EffectSpawner.SpawnPrefabEffect (LevelManager.access.MapName + "PlayerExplode", 1f, transform.position));
     }
 
     private Transform SpawnRingExpand (float endSize, float duration, Color color)

@@ -45,7 +45,7 @@ public class SeasonManager : MonoBehaviour
     private void CheckSeasonChange ()
     {
         if (lastSeason != Season)
-            EventDispatcher.access.sendMassage ("SeasonChange", Season);
+            EventDispatcher.access.sendMessage ("SeasonChange", Season);
         lastSeason = Season;
     }
 

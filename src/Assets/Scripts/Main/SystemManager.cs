@@ -14,12 +14,12 @@ public class SystemManager : MonoBehaviour
     private void ResolutionAndFrameRateSetting ()
     {
         // 设备屏幕的宽高比
-        float deviceWitdh = Screen.width;
+        float deviceWidth = Screen.width;
         float deviceHeight = Screen.height;
 
         // 设置分辨率
         int standardWidth = 1440;
-        int standardHeight = Mathf.RoundToInt ((standardWidth * deviceHeight / deviceWitdh));
+        int standardHeight = Mathf.RoundToInt ((standardWidth * deviceHeight / deviceWidth));
         Screen.SetResolution (standardWidth, standardHeight, true, 0);
 
         // 设置目标帧率为 60

@@ -44,7 +44,7 @@ public class PlaneWhityBehavior : WhityBehavior
                 {
                     master.Damage(damage);
                     MusicManager.access.PlaySoundEffect("smash3", transform.position, 0.5f, 2.5f);
-                    EffectManager.access.StartCoroutine(EffectSpawner.SpawnPrefebEffect("WhityExplode", 1f, transform.position));
+                    EffectManager.access.StartCoroutine(EffectSpawner.SpawnPrefabEffect("WhityExplode", 1f, transform.position));
                     Destroy(gameObject);
                 }
             }

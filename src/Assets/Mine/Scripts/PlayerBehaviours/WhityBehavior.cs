@@ -62,7 +62,7 @@ public class WhityBehavior : MonoBehaviour
         {
             if (Vector3.Distance(PlayerManager.access.transform.position, transform.position) <= PlayerManager.energyRadius)
             {
-                float ringIndex = PlayerManager.access.AsignWhity(transform);
+                float ringIndex = PlayerManager.access.AssignWhity(transform);
 
                 if (ringIndex != -1)
                 {
@@ -161,7 +161,7 @@ public class WhityBehavior : MonoBehaviour
                 {
                     master.Damage(damage);
                     MusicManager.access.PlaySoundEffect("smash3", transform.position, 0.5f, 2.5f);
-                    EffectManager.access.StartCoroutine(EffectSpawner.SpawnPrefebEffect("WhityExplode", 1f, transform.position));
+                    EffectManager.access.StartCoroutine(EffectSpawner.SpawnPrefabEffect("WhityExplode", 1f, transform.position));
                     Destroy(gameObject);
                 }
             }

@@ -24,7 +24,7 @@ public class NumericSpring
     }
 
     // 阻尼弹簧向目标走一步（隐式欧拉），进入 epsilon 内即停在目标上
-    public float DumpingUpdate(float dt)
+    public float DampingUpdate(float dt)
     {
         velocity = (velocity + dt * omega * omega * (target - value)) / (1 + 2 * dt * dampingRatio * omega + dt * dt * omega * omega);
         value += dt * velocity;

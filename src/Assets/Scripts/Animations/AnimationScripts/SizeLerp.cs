@@ -16,8 +16,8 @@ public class SizeLerp : MonoBehaviour
         m_SpringY.SetTargetValue(endSize);
         while (elapsed < pDuration)
         {
-            tempScale.x = m_SpringX.DumpingUpdate(Time.deltaTime);
-            tempScale.y = m_SpringY.DumpingUpdate(Time.deltaTime);
+            tempScale.x = m_SpringX.DampingUpdate(Time.deltaTime);
+            tempScale.y = m_SpringY.DampingUpdate(Time.deltaTime);
             trans.localScale = tempScale;
 
             elapsed += Time.deltaTime;
@@ -41,8 +41,8 @@ public class SizeLerp : MonoBehaviour
         m_SpringY.SetTargetValue(Yo);
         while (elapsed < pDuration)
         {
-            tempScale.x = m_SpringX.DumpingUpdate(Time.deltaTime);
-            tempScale.y = m_SpringY.DumpingUpdate(Time.deltaTime);
+            tempScale.x = m_SpringX.DampingUpdate(Time.deltaTime);
+            tempScale.y = m_SpringY.DampingUpdate(Time.deltaTime);
             Trans.localScale = tempScale;
             elapsed += Time.deltaTime;
             yield return null;

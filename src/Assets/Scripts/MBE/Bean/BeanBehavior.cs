@@ -105,7 +105,7 @@ public class BeanBehavior : MonoBehaviour
 
         if (Vector3.Distance(player.position, transform.position) <= PlayerManager.radius)
         {
-            EffectManager.access.StartCoroutine(EffectSpawner.SpawnPrefebEffect("BeanBurst", 0.5f, transform.position));
+            EffectManager.access.StartCoroutine(EffectSpawner.SpawnPrefabEffect("BeanBurst", 0.5f, transform.position));
             MusicManager.access.PlayBeanAudio("bean4", .3f);
             Destroy(gameObject);
         }
@@ -165,7 +165,7 @@ public class BeanBehavior : MonoBehaviour
             transform.position = Vector3.SmoothDamp(transform.position, targetPos, ref velocity, chaseRatio);
             if (chaseRatio <= 0)
             {
-                EffectManager.access.StartCoroutine(EffectSpawner.SpawnPrefebEffect("BeanBurst", 0.5f, transform.position));
+                EffectManager.access.StartCoroutine(EffectSpawner.SpawnPrefabEffect("BeanBurst", 0.5f, transform.position));
                 MusicManager.access.PlayBeanAudio("bean4", .3f);
                 Destroy(gameObject);
             }

@@ -145,14 +145,14 @@ public class ChaseBlackyBehavior : BlackyBehavior
     {
         level = Mathf.Min(maxLevel, level + addLevel);
         chaseTime = ExtensionMethods.Remap(level, 1, maxLevel, maxChaseTime, 10f);
-        ChageSize();
+        ChangeSize();
     }
     public override void Damage(int decLevel)
     {
         level = Mathf.Max(0, level - decLevel);
         chaseTime = ExtensionMethods.Remap(level, 1, maxLevel, maxChaseTime, 10f);
         chaseRatio = Mathf.Min(1f, chaseRatio + (1 - chaseRatio) * 0.5f);
-        EffectManager.access.StartCoroutine(EffectSpawner.SpawnPrefebEffect("BlackyExplode", 1, transform.position));
-        ChageSize();
+        EffectManager.access.StartCoroutine(EffectSpawner.SpawnPrefabEffect("BlackyExplode", 1, transform.position));
+        ChangeSize();
     }
 }
