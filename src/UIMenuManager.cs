@@ -49,10 +49,10 @@ public class UIMenuManager : MonoBehaviour
 
     void Start()
     {
-        EventDispatcher.access.getEventHandler("UIReturn", UIReturn);
-        EventDispatcher.access.getEventHandler("PurchaseWindowClose", PurchaseWindowClose);
-        EventDispatcher.access.getEventHandler("UnlockContent", PurchaseWindowClose);
-        EventDispatcher.access.getEventHandler("GameOver", GameOver);
+        EventDispatcher.access.addEventHandler("UIReturn", UIReturn);
+        EventDispatcher.access.addEventHandler("PurchaseWindowClose", PurchaseWindowClose);
+        EventDispatcher.access.addEventHandler("UnlockContent", PurchaseWindowClose);
+        EventDispatcher.access.addEventHandler("GameOver", GameOver);
 
         StartSplashImage.DOFade(0, 1.0f).OnComplete(() => { StartSplashImage.gameObject.SetActive(false); });
         DOTween.defaultTimeScaleIndependent = true;

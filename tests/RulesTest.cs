@@ -28,8 +28,8 @@ public class RulesTest : GameTest
     {
         Host.Start("Earth");
         var heard = new List<string>();
-        EventDispatcher.access.getEventHandler("Test", arg => heard.Add("a" + arg[0]));
-        EventDispatcher.access.getEventHandler("Test", arg => heard.Add("b" + arg[0]), -1);
+        EventDispatcher.access.addEventHandler("Test", arg => heard.Add("a" + arg[0]));
+        EventDispatcher.access.addEventHandler("Test", arg => heard.Add("b" + arg[0]), -1);
         EventDispatcher.access.sendMessage("Test", "x");
         EventDispatcher.access.sendMessage("Nobody", "y");
         Assert.Equal(new[] { "ax", "bx" }, heard);

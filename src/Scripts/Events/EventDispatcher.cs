@@ -14,7 +14,7 @@ public class EventDispatcher : MonoBehaviour
     }
 
     // 登记消息的处理函数
-    public void getEventHandler(string name, EventHandler handler, int owner = 0)
+    public void addEventHandler(string name, EventHandler handler, int owner = 0)
     {
         if (!eventDic.ContainsKey(name))
             eventDic.Add(name, new List<EventArg>());

@@ -10,7 +10,7 @@ public class GameOverScoreText : MonoBehaviour {
 		//获取当前文字的Test组建
 		GameoverScoreText = GetComponent<Text>();
 		//监听游戏结束消息
-		EventDispatcher.access.getEventHandler("GameOver", GameOver);
+		EventDispatcher.access.addEventHandler("GameOver", GameOver);
 	}
 
 	//游戏结束后显示当前得分

@@ -14,7 +14,7 @@ public class StartButtonBehavior : MonoBehaviour {
 	}
 
 	void Start () {
-		EventDispatcher.access.getEventHandler("UnlockContent", CheckLock);
+		EventDispatcher.access.addEventHandler("UnlockContent", CheckLock);
 		CheckLock();
 	}
 	void OnEnable () {

@@ -25,8 +25,8 @@ public class BlackyBehavior : MonoBehaviour
         {
             StopCoroutine(lerpSizeCoroutine);
         }
-        float level0toMaxLevel = 0.5f;
-        float scale = 0.5f + level * level0toMaxLevel;
+        float scalePerLevel = 0.5f;
+        float scale = 0.5f + level * scalePerLevel;
         lerpSizeCoroutine = SizeLerp.LerpSize(transform, transform.localScale.x, scale, 0.5f, 15, 0.01f);
         StartCoroutine(lerpSizeCoroutine);
     }

@@ -34,10 +34,10 @@ public class MusicManager : MonoBehaviour
 
     private void Start ()
     {
-        EventDispatcher.access.getEventHandler ("SeasonChange", new EventHandler (SwitchSong));
-        EventDispatcher.access.getEventHandler ("GamePause", new EventHandler (PauseSong));
-        EventDispatcher.access.getEventHandler ("GameResume", new EventHandler (ResumeSong));
-        EventDispatcher.access.getEventHandler ("GameOver", new EventHandler (GameOver));
+        EventDispatcher.access.addEventHandler ("SeasonChange", new EventHandler (SwitchSong));
+        EventDispatcher.access.addEventHandler ("GamePause", new EventHandler (PauseSong));
+        EventDispatcher.access.addEventHandler ("GameResume", new EventHandler (ResumeSong));
+        EventDispatcher.access.addEventHandler ("GameOver", new EventHandler (GameOver));
 
         CheckMusicSetting ();
         PlayPrelude ();

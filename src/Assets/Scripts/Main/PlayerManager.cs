@@ -76,7 +76,7 @@ public class PlayerManager : MonoBehaviour
     {
         currentW = 0;
         currentR = PlanetManager.access.GetTransformR (transform);
-        EventDispatcher.access.getEventHandler ("GameOver", new EventHandler (GameOver));
+        EventDispatcher.access.addEventHandler ("GameOver", new EventHandler (GameOver));
     }
 
     private void Update ()

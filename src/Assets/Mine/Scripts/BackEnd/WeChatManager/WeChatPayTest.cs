@@ -56,7 +56,7 @@ public class WeChatPayTest : MonoBehaviour
         remoteEndPoint = new IPEndPoint(IPAddress.Parse(serverIP), serverPort);
         tcpSocket.Connect(remoteEndPoint);
 
-        receiveThread = new Thread(Receivemsg);
+        receiveThread = new Thread(ReceiveMsg);
         receiveThread.Start();
         receiveThread.IsBackground = true; 
     }
@@ -111,7 +111,7 @@ public class WeChatPayTest : MonoBehaviour
                         break;
                     }
                     Debug.Log("WeChatPay");
-                    WechatPay(strs);
+                    WeChatPay(strs);
                     break;
                 case "sendProps":
                     if (strs.Length < 4)
@@ -132,7 +132,7 @@ public class WeChatPayTest : MonoBehaviour
     }
 
 
-    private void WechatPay(string[] parameter)
+    private void WeChatPay(string[] parameter)
     {
         Debug.Log("获取到微信支付参数:");
         appid = parameter[1];
@@ -147,7 +147,7 @@ public class WeChatPayTest : MonoBehaviour
         weChatComponent.WeChatPay(appid, mch_id, prepayid, noncestr, timestamp, sign);
     }
 
-    private void Receivemsg()
+    private void ReceiveMsg()
     {
         byte[] data = new byte[1024];
         while (true)
