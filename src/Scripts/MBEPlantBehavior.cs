@@ -5,7 +5,6 @@ public class MBEPlantBehavior : PlantBehavior
 {
     private int followBandIndex;
     private float baseSize;
-    private Vector3 tempSize = Vector3.zero;
 
     protected override void Start()
     {

@@ -240,7 +240,6 @@ public class PinkyManager : MonoBehaviour
         float currentR = startR;
 
         float smoothPlayerR = startR;
-        Vector3 velocity = Vector3.zero;
         float smoothRVel = 0f;
 
         Vector3 deltaPos = new();

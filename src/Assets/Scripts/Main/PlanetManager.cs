@@ -23,8 +23,7 @@ public class PlanetManager : MonoBehaviour
         float deltaX = trans.position.x - transform.position.x;
         float deltaY = trans.position.y - transform.position.y;
 
-        float r = Mathf.Sqrt (deltaX * deltaX + deltaY * deltaY);
-        return r;
+        return Mathf.Sqrt (deltaX * deltaX + deltaY * deltaY);
     }
 
     // 获取物体在星球的角度

@@ -62,8 +62,7 @@ public class PlaneWhityBehavior : WhityBehavior
     {
         Vector2 direction = (targetPos - transform.position).normalized;
         float deg = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
-        Quaternion rotation = Quaternion.AngleAxis(deg, Vector3.forward);
-        transform.rotation = rotation;
+        transform.rotation = Quaternion.AngleAxis(deg, Vector3.forward);
     }
 
 }

@@ -25,8 +25,7 @@ public class JumpingBeanBehavior : BeanBehavior
         if (Grounded)
         {
             // v = sqrt(2gh)
-            float initialSpeed = Mathf.Sqrt(2 * fallAcc * jumpHeight);
-            currentRSpeed = initialSpeed;
+            currentRSpeed = Mathf.Sqrt(2 * fallAcc * jumpHeight);
         }
         else
         {

@@ -132,7 +132,7 @@ public class BeanBehavior : MonoBehaviour
     void OnTurn()
     {
         string blacky = UnityEngine.Random.value > 0.5f ? "WanderBlacky" : "ChaseBlacky";
-        GameObject blackyObj = Instantiate(Resources.Load("Object/Blacky/"+LevelManager.access.MapName+"/" + blacky), transform.position, Quaternion.identity) as GameObject;
+        Instantiate(Resources.Load("Object/Blacky/"+LevelManager.access.MapName+"/" + blacky), transform.position, Quaternion.identity);
         Destroy(gameObject);
     }
 

@@ -23,7 +23,6 @@ public class MBEChaseBlackyBehavior : ChaseBlackyBehavior
     {
         Vector2 dir = (targetPos - transform.position).normalized;
         float dirDeg = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
-        Quaternion qua = Quaternion.AngleAxis(dirDeg, Vector3.forward);
-        transform.rotation = qua;
+        transform.rotation = Quaternion.AngleAxis(dirDeg, Vector3.forward);
     }
 }

@@ -167,10 +167,9 @@ public class WeChatPayTest : MonoBehaviour
 
     public void SendToServer(string str)
     {
-        string sendMsg = str;
         sendThread = new Thread(() =>
           {
-              byte[] _data = System.Text.Encoding.UTF8.GetBytes(sendMsg);
+              byte[] _data = System.Text.Encoding.UTF8.GetBytes(str);
               tcpSocket.SendTo(_data, remoteEndPoint);
               sendThread.Abort();
           });
