@@ -3,11 +3,11 @@ using UnityEngine.UI;
 
 public class CurrentScoreTextBehavior : MonoBehaviour {
 
-	//对显示当前得分文字的组建进行控制
+	//对显示当前得分文字的组件进行控制
 	private Text CurrentScoreText;
 	
 	void Start () {
-		//获取当前文字的Test组建
+		//获取当前文字的Text组件
 		CurrentScoreText = GetComponent<Text>();
 	}
 

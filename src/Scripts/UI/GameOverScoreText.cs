@@ -3,11 +3,11 @@ using UnityEngine.UI;
 
 public class GameOverScoreText : MonoBehaviour {
 
-	//对显示当前得分文字的组建进行控制
+	//对显示当前得分文字的组件进行控制
 	private Text GameoverScoreText;
 	
 	void Start () {
-		//获取当前文字的Test组建
+		//获取当前文字的Text组件
 		GameoverScoreText = GetComponent<Text>();
 		//监听游戏结束消息
 		EventDispatcher.access.addEventHandler("GameOver", GameOver);

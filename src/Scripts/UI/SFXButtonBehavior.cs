@@ -7,11 +7,11 @@ public class SFXButtonBehavior : MonoBehaviour {
 	public Text SFXButtonText;
 
 	void Start () {
-		//根据是否将音乐静音决定文字内容
+		//根据是否将音效静音决定文字内容
 		UpdateButtonState();
 	}
 
-	//根据是否将音乐静音决定文字内容
+	//根据是否将音效静音决定文字内容
 	public void UpdateButtonState () {
 		if (PlayerPrefs.GetInt("SFXMuted") == 1) {
 			SFXButtonText.text = "音效：关";

@@ -6,7 +6,7 @@ using UnityEngine.Events;
 
 public class TutorialTextBehavior : MonoBehaviour {
 
-    //能够操控的播放教程文字组建
+    //能够操控的播放教程文字组件
     private Text tutorialText;
     //读取的教程文字顺序
     private int lineIndex = 0;
@@ -21,7 +21,7 @@ public class TutorialTextBehavior : MonoBehaviour {
     };
 
     void Awake () {
-        //获取文字组建
+        //获取文字组件
         tutorialText = GetComponent<Text>();
     }
     
@@ -46,9 +46,9 @@ public class TutorialTextBehavior : MonoBehaviour {
     //文字渐变动画完成
     private void OnCompleteFadeTween () {
         lineIndex += 1;
-        //如果index仍在texList范围内
+        //如果index仍在tutorialTextList范围内
         if (lineIndex < tutorialTextList.Count) {
-            //播放指定indet的文字
+            //播放指定index的文字
             PlayTutorialLine(tutorialTextList[lineIndex]);
         }
         else {
