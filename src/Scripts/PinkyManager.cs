@@ -18,7 +18,7 @@ public class PinkyManager : MonoBehaviour
     #endregion
 
     public    bool isFollowing = false;
-    private   int  memory      = 0;
+    private   int  power       = 0;
 
     public float radius = 0.5f;
     private float minRandomSwitchTime = 2f;
@@ -51,7 +51,7 @@ public class PinkyManager : MonoBehaviour
 
     void Start()
     {
-        UpdatePowerHalo(memory);
+        UpdatePowerHalo(power);
         StartRandomMovement();
         StartCheckPlayerDist();
     }
@@ -108,8 +108,8 @@ public class PinkyManager : MonoBehaviour
         if (waveCD > 0f) return;
 
         waveCount++;
-        memory = maxWave - waveCount;
-        UpdatePowerHalo(memory);
+        power = maxWave - waveCount;
+        UpdatePowerHalo(power);
 
         waveCD = 2f;
 
@@ -181,19 +181,19 @@ public class PinkyManager : MonoBehaviour
     //  update power -> halo Visual
     IEnumerator CheckPlayerDistance()
     {
-        while (memory < maxWave)
+        while (power < maxWave)
         {
             float dist = Vector3.Distance(PlayerManager.access.transform.position, transform.position);
 
             if (dist <= PlayerManager.energyRadius)
             {
-                memory++;
-                UpdatePowerHalo(memory);
+                power++;
+                UpdatePowerHalo(power);
 
                 Transform ringTransform = SpawnRingExpand(6f, 0.6f, ColorManager.access.PinkyColor);
                 ringTransform.SetParent(transform);
 
-                if (memory >= maxWave)
+                if (power >= maxWave)
                 {
                     PlayerManager.access.hasPinky = true;
                     StartSmoothChase(0f, 0f, minChaseAngleToPlayer * Mathf.Deg2Rad);
