@@ -133,11 +133,11 @@ public class PinkyManager : MonoBehaviour
     private Transform SpawnRingExpand(float endSize, float duration, Color color)
     {
         GameObject go = Instantiate(Resources.Load("Effects/PrefebEffects/RingExpand"), transform.position, Quaternion.identity) as GameObject;
-        RingExpandEffect ree = go.GetComponent<RingExpandEffect>();
-        ree.startSize  = 3f;
-        ree.endSize    = endSize;
-        ree.duration   = duration;
-        ree.ringColor  = color;
+        RingExpandEffect ringEffect = go.GetComponent<RingExpandEffect>();
+        ringEffect.startSize  = 3f;
+        ringEffect.endSize    = endSize;
+        ringEffect.duration   = duration;
+        ringEffect.ringColor  = color;
         MusicManager.access.PlaySoundEffect("litup1D6", default, 0.6f);
         return go.transform;
     }

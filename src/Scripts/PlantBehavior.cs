@@ -45,7 +45,7 @@ public class PlantBehavior : MonoBehaviour
         playerLastAngle      = PlayerManager.currentW * Mathf.Rad2Deg % 360f;
         playerLastAnglePassed = playerLastAngle >= PlantAngle;
 
-        EventDispatcher.access.addEventHandler("LevelStart", new EventHandler(LevelStart), -1);
+        EventDispatcher.access.addEventHandler("LevelStart", LevelStart, -1);
     }
 
     public void LevelStart(params object[] arg)

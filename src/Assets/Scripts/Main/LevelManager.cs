@@ -24,7 +24,7 @@ public class LevelManager : MonoBehaviour
 
     private void Start ()
     {
-        EventDispatcher.access.addEventHandler ("LevelStart", new EventHandler (LevelStart));
+        EventDispatcher.access.addEventHandler ("LevelStart", LevelStart);
     }
 
     private void LevelStart (params object[] arg)

@@ -34,10 +34,10 @@ public class MusicManager : MonoBehaviour
 
     private void Start ()
     {
-        EventDispatcher.access.addEventHandler ("SeasonChange", new EventHandler (SwitchSong));
-        EventDispatcher.access.addEventHandler ("GamePause", new EventHandler (PauseSong));
-        EventDispatcher.access.addEventHandler ("GameResume", new EventHandler (ResumeSong));
-        EventDispatcher.access.addEventHandler ("GameOver", new EventHandler (GameOver));
+        EventDispatcher.access.addEventHandler ("SeasonChange", SwitchSong);
+        EventDispatcher.access.addEventHandler ("GamePause", PauseSong);
+        EventDispatcher.access.addEventHandler ("GameResume", ResumeSong);
+        EventDispatcher.access.addEventHandler ("GameOver", GameOver);
 
         CheckMusicSetting ();
         PlayPrelude ();

@@ -76,7 +76,7 @@ public class PlayerManager : MonoBehaviour
     {
         currentW = 0;
         currentR = PlanetManager.access.GetTransformR (transform);
-        EventDispatcher.access.addEventHandler ("GameOver", new EventHandler (GameOver));
+        EventDispatcher.access.addEventHandler ("GameOver", GameOver);
     }
 
     private void Update ()
@@ -199,7 +199,7 @@ public class PlayerManager : MonoBehaviour
     }
 
     /// <summary>
-    /// 将传进来的白豆组装到当前玩家，并返回一次的 id
+    /// 将传进来的白豆组装到当前玩家，并返回它所在的环（从 1 起），没有空位时返回 -1
     /// </summary>
     public float AssignWhity (Transform whity)
     {

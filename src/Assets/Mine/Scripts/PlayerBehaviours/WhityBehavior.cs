@@ -137,7 +137,7 @@ public class WhityBehavior : MonoBehaviour
 
             if (masterBroIndex != -1)
             {
-                var master = blackies[masterBroIndex].transform.GetComponent<BlackyBehavior>();
+                var master = blackies[masterBroIndex].GetComponent<BlackyBehavior>();
                 master.aimedWhity = transform;
                 StartChaseBlacky(master);
             }

@@ -107,7 +107,7 @@ public class ChaseBlackyBehavior : BlackyBehavior
 
             if (masterBroIndex != -1)
             {
-                ChaseBlackyBehavior masterBro = bros[masterBroIndex].transform.GetComponent<ChaseBlackyBehavior>();
+                ChaseBlackyBehavior masterBro = bros[masterBroIndex].GetComponent<ChaseBlackyBehavior>();
                 StartChaseMaster(masterBro);
             }
             yield return null;
