@@ -14,7 +14,7 @@ public class AudioSelfDestroy : MonoBehaviour
     }
     public void DestroyPooledObj()
     {
-        gameObject.transform.parent = GameobjectPooler.current.transform;
+        transform.parent = GameobjectPooler.current.transform;
         gameObject.SetActive(false);
         if (!GameobjectPooler.current.queueAudioSources.Contains(gameObject))
             GameobjectPooler.current.queueAudioSources.Enqueue(gameObject);

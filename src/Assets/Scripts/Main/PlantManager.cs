@@ -41,8 +41,8 @@ public class PlantManager : MonoBehaviour
             if (AngleInWater (angle))
                 continue;
 
-            float plantX = Mathf.Sin (angle * Mathf.Deg2Rad) * (PlanetManager.PlanetR);
-            float plantY = Mathf.Cos (angle * Mathf.Deg2Rad) * (PlanetManager.PlanetR);
+            float plantX = Mathf.Sin (angle * Mathf.Deg2Rad) * PlanetManager.PlanetR;
+            float plantY = Mathf.Cos (angle * Mathf.Deg2Rad) * PlanetManager.PlanetR;
 
             Vector3 startPos = PlanetManager.access.transform.position + new Vector3 (plantX, plantY);
 
@@ -56,7 +56,7 @@ public class PlantManager : MonoBehaviour
         }
     }
 
-    // 检查所给角度角度是否在水池中
+    // 检查所给角度是否在水池中
     private bool AngleInWater (float angle)
     {
         bool inWater = false;

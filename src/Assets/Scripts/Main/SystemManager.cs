@@ -19,7 +19,7 @@ public class SystemManager : MonoBehaviour
 
         // 设置分辨率
         int standardWidth = 1440;
-        int standardHeight = Mathf.RoundToInt ((standardWidth * deviceHeight / deviceWidth));
+        int standardHeight = Mathf.RoundToInt (standardWidth * deviceHeight / deviceWidth);
         Screen.SetResolution (standardWidth, standardHeight, true, 0);
 
         // 设置目标帧率为 60
