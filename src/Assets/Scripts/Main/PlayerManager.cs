@@ -120,7 +120,7 @@ public class PlayerManager : MonoBehaviour
 
                 // 如果当前半径接近上限边界
                 if (PlanetManager.PlanetCeil + playerCeilDelta - currentR <= playerCeilDelta)
-                    velocityR = currentR.Remap (PlanetManager.PlanetCeil + playerCeilDelta - playerCeilDelta, PlanetManager.PlanetCeil + playerCeilDelta, flySpeed, 0);
+                    velocityR = currentR.Remap (PlanetManager.PlanetCeil, PlanetManager.PlanetCeil + playerCeilDelta, flySpeed, 0);
             }
             else if (isJumping)
             {
