@@ -254,8 +254,8 @@ public class PinkyManager : MonoBehaviour
 
             currentW = PlayerManager.currentW - 3.5f * Mathf.Deg2Rad;
 
-            float Rt = ExtensionMethods.Remap(smoothPlayerR, PlanetManager.PlanetR, PlanetManager.PlanetR + 6f, 0f, 1f);
-            currentR = Mathf.Lerp(PlanetManager.PlanetR + 3f, PlanetManager.PlanetR, Rt);
+            float heightRatio = ExtensionMethods.Remap(smoothPlayerR, PlanetManager.PlanetR, PlanetManager.PlanetR + 6f, 0f, 1f);
+            currentR = Mathf.Lerp(PlanetManager.PlanetR + 3f, PlanetManager.PlanetR, heightRatio);
 
             deltaPos.x = Mathf.Sin(currentW) * currentR;
             deltaPos.y = Mathf.Cos(currentW) * currentR;
@@ -342,7 +342,6 @@ public class PinkyManager : MonoBehaviour
         yield return new WaitForSeconds(0.2f);
 
         Collider2D[] blackies = Physics2D.OverlapCircleAll(transform.position, 12f, 1 << LayerMask.NameToLayer("Blacky"));
-        int blackyCount = 0;
         for (int i = 0; i < blackies.Length; i++)
         {
             if (blackies[i].GetComponent<BlackyBehavior>() != null)
@@ -350,7 +349,6 @@ public class PinkyManager : MonoBehaviour
                 BlackyBehavior blacky = blackies[i].GetComponent<BlackyBehavior>();
                 if (blacky.aimedWhity == null)
                 {
-                    blackyCount++;
                     blacky.Damage(1);
                 }
             }
@@ -368,7 +366,6 @@ public class PinkyManager : MonoBehaviour
         yield return new WaitForSeconds(0.25f);
 
         Collider2D[] blackies = Physics2D.OverlapCircleAll(transform.position, 20f, 1 << LayerMask.NameToLayer("Blacky"));
-        int blackyCount = 0;
         for (int i = 0; i < blackies.Length; i++)
         {
             if (blackies[i].GetComponent<BlackyBehavior>() != null)
@@ -376,7 +373,6 @@ public class PinkyManager : MonoBehaviour
                 BlackyBehavior blacky = blackies[i].GetComponent<BlackyBehavior>();
                 if (blacky.aimedWhity == null)
                 {
-                    blackyCount++;
                     blacky.Damage(2);
                 }
             }

@@ -2,6 +2,6 @@ public delegate void EventHandler(params object[] arg);
 
 public struct EventArg
 {
-    public EventHandler eH;
+    public EventHandler handler;
     public int owner;
 }

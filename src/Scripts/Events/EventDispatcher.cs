@@ -18,7 +18,7 @@ public class EventDispatcher : MonoBehaviour
     {
         if (!eventDic.ContainsKey(name))
             eventDic.Add(name, new List<EventArg>());
-        eventDic[name].Add(new EventArg { eH = handler, owner = owner });
+        eventDic[name].Add(new EventArg { handler = handler, owner = owner });
     }
 
     // 按登记顺序调用该消息的所有处理函数
@@ -27,6 +27,6 @@ public class EventDispatcher : MonoBehaviour
         if (!eventDic.ContainsKey(name))
             return;
         foreach (EventArg item in eventDic[name].ToArray())
-            item.eH(arg);
+            item.handler(arg);
     }
 }

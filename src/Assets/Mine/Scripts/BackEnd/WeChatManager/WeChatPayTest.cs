@@ -169,8 +169,8 @@ public class WeChatPayTest : MonoBehaviour
     {
         sendThread = new Thread(() =>
           {
-              byte[] _data = System.Text.Encoding.UTF8.GetBytes(str);
-              tcpSocket.SendTo(_data, remoteEndPoint);
+              byte[] data = System.Text.Encoding.UTF8.GetBytes(str);
+              tcpSocket.SendTo(data, remoteEndPoint);
               sendThread.Abort();
           });
         sendThread.Start();
