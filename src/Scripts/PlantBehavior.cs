@@ -127,8 +127,8 @@ public class PlantBehavior : MonoBehaviour
         passTriggerCD = 5f;
 
         string path = "Plants/" + LevelManager.access.MapName + "/" + PlantName + "/" + SeasonManager.access.Season + "/";
-        Sprite[] testSp = Resources.LoadAll<Sprite>(path);
-        if (testSp == null || testSp.Length == 0)
+        Sprite[] seasonSprites = Resources.LoadAll<Sprite>(path);
+        if (seasonSprites == null || seasonSprites.Length == 0)
         {
             path = "Plants/" + LevelManager.access.MapName + "/" + PlantName + "/";
         }
@@ -141,8 +141,8 @@ public class PlantBehavior : MonoBehaviour
                 {
                     // go to a sprout state (direct to grown if no animation)
                     animationPath = path + "Sprout";
-                    Sprite[] testSprites = Resources.LoadAll<Sprite>(animationPath);
-                    if (testSprites == null || testSprites.Length == 0)
+                    Sprite[] sproutSprites = Resources.LoadAll<Sprite>(animationPath);
+                    if (sproutSprites == null || sproutSprites.Length == 0)
                     {
                         // no sprite sheet for sprout, directly goes to grown
                         currentStage  = PlantStage.Grown;
@@ -187,8 +187,8 @@ public class PlantBehavior : MonoBehaviour
         passTriggerCD = 5f;
 
         string path = "Plants/" + LevelManager.access.MapName + "/" + PlantName + "/" + SeasonManager.access.Season + "/";
-        Sprite[] testSp = Resources.LoadAll<Sprite>(path);
-        if (testSp == null || testSp.Length == 0)
+        Sprite[] seasonSprites = Resources.LoadAll<Sprite>(path);
+        if (seasonSprites == null || seasonSprites.Length == 0)
         {
             path = "Plants/" + LevelManager.access.MapName + "/" + PlantName + "/";
         }
@@ -201,8 +201,8 @@ public class PlantBehavior : MonoBehaviour
                 {
                     // go to a sprout state (direct to grown if no animation)
                     animationPath = path + "Sprout";
-                    Sprite[] testSprites = Resources.LoadAll<Sprite>(animationPath);
-                    if (testSprites == null || testSprites.Length == 0)
+                    Sprite[] sproutSprites = Resources.LoadAll<Sprite>(animationPath);
+                    if (sproutSprites == null || sproutSprites.Length == 0)
                     {
                         // no sprite sheet for sprout, directly goes to grown
                         currentStage = PlantStage.Grown;
@@ -241,8 +241,8 @@ public class PlantBehavior : MonoBehaviour
     protected virtual void BackToUntriggered()
     {
         string path = "Plants/" + LevelManager.access.MapName + "/" + PlantName + "/" + SeasonManager.access.Season + "/";
-        Sprite[] testSp = Resources.LoadAll<Sprite>(path);
-        if (testSp == null || testSp.Length == 0)
+        Sprite[] seasonSprites = Resources.LoadAll<Sprite>(path);
+        if (seasonSprites == null || seasonSprites.Length == 0)
         {
             path = "Plants/" + LevelManager.access.MapName + "/" + PlantName + "/";
         }
@@ -289,7 +289,7 @@ public class PlantBehavior : MonoBehaviour
         if (jsonObjPlant[plantName] != null && jsonObjPlant[plantName][season] != null)
         {
             float H = jsonObjPlant[plantName][season]["H"].ToObject<float>() + UnityEngine.Random.Range(-0.03f, 0.03f);
-            float S = jsonObjPlant[plantName][season]["S"].ToObject<float>() + 0f;
+            float S = jsonObjPlant[plantName][season]["S"].ToObject<float>();
             float V = jsonObjPlant[plantName][season]["V"].ToObject<float>() + UnityEngine.Random.Range(-0.03f, 0.03f);
 
             HSVMat.SetVector("_HSVAAdjust", new Vector4(H, S, V, 0f));

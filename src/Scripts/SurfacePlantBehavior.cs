@@ -62,7 +62,7 @@ public class SurfacePlantBehavior : PlantBehavior
         if (jsonObjPlant[plantName] != null && jsonObjPlant[plantName][season] != null)
         {
             float H = jsonObjPlant[plantName][season]["H"].ToObject<float>() + UnityEngine.Random.Range(-0.02f, 0.02f);
-            float S = jsonObjPlant[plantName][season]["S"].ToObject<float>() + 0f;
+            float S = jsonObjPlant[plantName][season]["S"].ToObject<float>();
             float V = jsonObjPlant[plantName][season]["V"].ToObject<float>() + UnityEngine.Random.Range(-0.01f, 0.01f);
 
             HSVMat.SetVector("_HSVAAdjust", new Vector4(H, S, V, 0f));
