@@ -92,17 +92,17 @@ public class WeChatPayTest : MonoBehaviour
     // Update is called once per frame
     public void Update()
     {
-        string getStr = null;
+        string msg = null;
         lock (netMsg)
         {
             if (netMsg.Count > 0)
             {
-                getStr = netMsg.Dequeue();
+                msg = netMsg.Dequeue();
             }
         }
-        if (getStr != null)
+        if (msg != null)
         {
-            string[] strs = getStr.Split(',');
+            string[] strs = msg.Split(',');
             switch (strs[0])
             {
                 case "WeChatPay":
@@ -155,12 +155,12 @@ public class WeChatPayTest : MonoBehaviour
             int dataLength = tcpSocket.ReceiveFrom(data, ref remoteEndPoint);
             if (dataLength > 0)
             {
-                string getStr = System.Text.Encoding.UTF8.GetString(data, 0, dataLength);
+                string msg = System.Text.Encoding.UTF8.GetString(data, 0, dataLength);
                 lock (netMsg)
                 {
-                    netMsg.Enqueue(getStr);
+                    netMsg.Enqueue(msg);
                 }
-                Debug.Log("收到的服务器消息是:" + getStr);
+                Debug.Log("收到的服务器消息是:" + msg);
             }
         }
     }
