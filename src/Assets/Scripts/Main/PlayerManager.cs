@@ -35,7 +35,6 @@ public class PlayerManager : MonoBehaviour
     /// <summary>
     /// 能量球大小控制
     /// </summary>
-    ///
     private float energyAmount = 1;
 
     private Transform EnergyRing;
